@@ -1,0 +1,8 @@
+public static class BrokerMessagesCore
+{
+    public static void Init()
+    {
+        EldelinMessages.Init();
+        MetadataMessages.Init();
+    }
+}

@@ -1,0 +1,10 @@
+using Messaging;
+using Media.Messages;
+
+
+public class channels_sooschema
+{
+    public static void Register()
+    {
+    }
+}

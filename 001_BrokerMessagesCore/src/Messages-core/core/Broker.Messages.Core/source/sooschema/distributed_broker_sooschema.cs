@@ -1,0 +1,9 @@
+using Messaging;
+using Media.Messages;
+
+public class distributed_broker_sooschema
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Messaging;
+using Media.Messages;
+
+public class rhapsody_sooschema
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace MusicDb
+{
+    public enum InstrumentationElementType
+    {
+        Instrument = 0,
+        Ensemble = 1,
+        Messaging_Unknown = 2,
+    }
+}

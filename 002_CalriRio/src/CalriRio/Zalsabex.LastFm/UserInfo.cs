@@ -1,0 +1,9 @@
+namespace Zalsabex.LastFm
+{
+    public class UserInfo
+    {
+        public string Username;
+        public string Name;
+        public string ImageUrl;
+    }
+}

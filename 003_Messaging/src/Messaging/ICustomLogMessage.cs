@@ -1,0 +1,7 @@
+namespace Messaging
+{
+	public interface ICustomLogMessage
+	{
+		string ToStringForLog();
+	}
+} // Messaging

@@ -1,0 +1,17 @@
+using System;
+
+public interface IMessage : ICloneable
+{
+	string MessageTypeName
+	{
+		get;
+	}
+
+	void Serialize(IMessageWriter writer);
+	void SetField(string name, object value);
+	IMessage MakeObjectField(string name);
+
+	void Validate(string prefix);
+
+	void Clear();
+}

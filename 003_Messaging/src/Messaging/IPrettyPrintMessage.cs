@@ -1,0 +1,7 @@
+namespace Messaging
+{
+	public interface IPrettyPrintMessage
+	{
+		string ToPrettyString();
+	}
+} // Messaging

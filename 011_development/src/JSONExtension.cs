@@ -1,0 +1,6 @@
+using System;
+namespace Eldelin.JSONExtensions {
+    public class JSONException : Exception {
+        public JSONException( string m ) : base( m ) { }
+    }
+}

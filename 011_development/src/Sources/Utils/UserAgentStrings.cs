@@ -1,0 +1,58 @@
+using System;
+using System.Text;
+
+namespace Eldelin {
+	public static class UserAgentStrings {
+		public const string Firefox2 = "Mozilla/5.0 (Windows; U; Windows NT 5.1; en-US; rv:1.8.1.9) Gecko/20071025 Firefox/2.0.0.9";
+		public const string Firefox3 = "User-Agent: Mozilla/5.0 (Windows; U; Windows NT 6.0; en-US; rv:1.9) Gecko/2008052906 Firefox/3.0";
+		public const string IE6      = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)";
+		public const string IE7      = "User-Agent: Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 6.0; SLCC1; .NET CLR 2.0.50727; Media Center PC 5.0; .NET CLR 3.0.04506; InfoPath.2; .NET CLR 3.5.21022)";
+		public const string WMP11    = "Windows-Media-Player/11.0.6000.6344";
+		private static string _internal;
+        private static string _external;
+        private static string _lastuserid;
+		public static string ZalsabexInternal {
+			get {
+				if( _internal == null || _lastuserid != Debug.UserId ) {
+                    _lastuserid = Debug.UserId;
+					StringBuilder userAgent = new StringBuilder();
+					userAgent.AppendFormat( "serial={0}", Debug.SerialNumber );
+					if( Debug.UserId != null ) {
+						userAgent.AppendFormat( ",userid={0}", Debug.UserId );
+					}
+					if( !Eldelin.Base.Utils.IsDevEnvironment ) {
+						userAgent.AppendFormat( ",version={0}-{1}", Debug.Version.MachineValue, Debug.Version.Branch );
+					} else {
+						userAgent.Append( $",version=dev" );
+					}
+					if( Eldelin.Base.Utils.AppNameWithModifier != null ) {
+						userAgent.AppendFormat( ",appname={0}", Eldelin.Base.Utils.AppNameWithModifier );
+					}
+					userAgent.AppendFormat( ",os={0}", Eldelin.Base.Utils.OSVersion.Replace( ",", "_" ) );
+					_internal = userAgent.ToString();
+				}
+
+				return _internal;
+			}
+		}
+
+		public static string ZalsabexExternal {
+			get {
+				if( _external == null ) {
+					var userAgent = new StringBuilder();
+					userAgent.Append( "Zalsabex/" );
+					if( Debug.Version.MachineValue > 0 )
+						userAgent.Append( Debug.Version.MachineValue );
+					else if( Eldelin.Base.Utils.IsDevEnvironment )
+						userAgent.Append( "dev" );
+					else
+						userAgent.Append( "cloud" );
+
+					userAgent.Append( $" ({Eldelin.Base.Utils.AppNameWithModifier}; {Eldelin.Base.Utils.Platform})" );
+					_external = userAgent.ToString();
+				}
+				return _external;
+			}
+		}
+	}
+}
