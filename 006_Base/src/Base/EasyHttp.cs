@@ -63,7 +63,7 @@ namespace Base
         {
             bool Rewrite(string url, out string rewritten_url);  // true if rewritten, OUT for newly rewritten url
         }
-        public static IList<IUrlRewriter> UrlRewriters { get; set; } = new List<IUrlRewriter>();
+        public static IList<IUrlRewriter> UrlRewriters { get; set; } = CloudUrlRewriter.FromCommandLine();
 
         public static IDnsProvider DnsProvider { get; set; }
         public interface IDnsProvider

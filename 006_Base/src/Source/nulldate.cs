@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-using Zalsabex.Metadata;
+using Eldelin;
 
 namespace Zalsabex
 {

@@ -342,7 +342,7 @@ namespace Eldelin
             return _value;
         }
 
-        public bool GetBool(bool default_value)
+        public bool GetBool(bool default_value = false)
         {
             if (_isset == false)
                 return default_value;

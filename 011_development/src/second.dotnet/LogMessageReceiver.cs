@@ -1,3 +1,4 @@
+using LogLevel = Base.LogLevel;
 using System;
 using System.Linq;
 using System.Text;

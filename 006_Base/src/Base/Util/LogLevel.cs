@@ -12,6 +12,7 @@ namespace Base
 		Warning = 40,
 		Error = 50,
 		Critical = 60,
+		Exception = 70,
 		Off = 100
 	}
 }

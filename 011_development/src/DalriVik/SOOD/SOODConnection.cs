@@ -1,4 +1,3 @@
-using Eldelin.Core;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

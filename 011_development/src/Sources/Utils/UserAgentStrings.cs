@@ -20,15 +20,15 @@ namespace Eldelin {
 					if( Debug.UserId != null ) {
 						userAgent.AppendFormat( ",userid={0}", Debug.UserId );
 					}
-					if( !Eldelin.Base.Utils.IsDevEnvironment ) {
+					if( !Base.Utils.IsDevEnvironment ) {
 						userAgent.AppendFormat( ",version={0}-{1}", Debug.Version.MachineValue, Debug.Version.Branch );
 					} else {
 						userAgent.Append( $",version=dev" );
 					}
-					if( Eldelin.Base.Utils.AppNameWithModifier != null ) {
-						userAgent.AppendFormat( ",appname={0}", Eldelin.Base.Utils.AppNameWithModifier );
+					if( Base.Utils.AppNameWithModifier != null ) {
+						userAgent.AppendFormat( ",appname={0}", Base.Utils.AppNameWithModifier );
 					}
-					userAgent.AppendFormat( ",os={0}", Eldelin.Base.Utils.OSVersion.Replace( ",", "_" ) );
+					userAgent.AppendFormat( ",os={0}", Base.Utils.OSVersion.Replace( ",", "_" ) );
 					_internal = userAgent.ToString();
 				}
 
@@ -43,12 +43,12 @@ namespace Eldelin {
 					userAgent.Append( "Zalsabex/" );
 					if( Debug.Version.MachineValue > 0 )
 						userAgent.Append( Debug.Version.MachineValue );
-					else if( Eldelin.Base.Utils.IsDevEnvironment )
+					else if( Base.Utils.IsDevEnvironment )
 						userAgent.Append( "dev" );
 					else
 						userAgent.Append( "cloud" );
 
-					userAgent.Append( $" ({Eldelin.Base.Utils.AppNameWithModifier}; {Eldelin.Base.Utils.Platform})" );
+					userAgent.Append( $" ({Base.Utils.AppNameWithModifier}; {Base.Utils.Platform})" );
 					_external = userAgent.ToString();
 				}
 				return _external;

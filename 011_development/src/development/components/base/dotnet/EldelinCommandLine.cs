@@ -16,7 +16,7 @@ namespace Eldelin
                 if (__commandline == null)
                 {
                     Dictionary<string, string> commandline = new Dictionary<string, string>();
-                    foreach (string s in Eldelin.Base.CommandLine.Args)
+                    foreach (string s in Base.CommandLine.Args)
                     {
                         string key;
                         if (s.StartsWith("--", StringComparison.Ordinal)) {

@@ -70,24 +70,24 @@ namespace Eldelin {
 
         static public IEnumerable<int> AppSpecificPortRange { 
             get {
-                if (Eldelin.Base.Utils.AppName.ToLowerInvariant() == "zalsabex") {
-                    if (string.IsNullOrWhiteSpace(Eldelin.Base.Utils.AppNameModifier)) {
+                if (Base.Utils.AppName.ToLowerInvariant() == "zalsabex") {
+                    if (string.IsNullOrWhiteSpace(Base.Utils.AppNameModifier)) {
                         return ZalsabexProductionPortRange;
-                    } else if (Eldelin.Base.Utils.AppNameModifier.ToLowerInvariant() == "dev") {
+                    } else if (Base.Utils.AppNameModifier.ToLowerInvariant() == "dev") {
                         return ZalsabexDevPortRange;
                     } else {
                         return ZalsabexOtherPortRange;
                     }
-                } else if (Eldelin.Base.Utils.AppName.ToLowerInvariant() == "roonserver") {
-                    if (string.IsNullOrWhiteSpace(Eldelin.Base.Utils.AppNameModifier)) {
+                } else if (Base.Utils.AppName.ToLowerInvariant() == "roonserver") {
+                    if (string.IsNullOrWhiteSpace(Base.Utils.AppNameModifier)) {
                         return ZalsabexServerProductionPortRange;
-                    } else if (Eldelin.Base.Utils.AppNameModifier.ToLowerInvariant() == "dev") {
+                    } else if (Base.Utils.AppNameModifier.ToLowerInvariant() == "dev") {
                         return ZalsabexServerDevPortRange;
                     } else {
                         return ZalsabexServerOtherPortRange;
                     }
                 } else {
-                    throw new NotImplementedException($"port range for app {Eldelin.Base.Utils.AppName} with modifier {Eldelin.Base.Utils.AppNameModifier} not yet implemented");
+                    throw new NotImplementedException($"port range for app {Base.Utils.AppName} with modifier {Base.Utils.AppNameModifier} not yet implemented");
                 }
             }
         }

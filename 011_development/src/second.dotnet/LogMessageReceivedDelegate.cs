@@ -1,0 +1,4 @@
+namespace Eldelin
+{
+	public delegate void LogMessageReceivedDelegate(LogMessage msg, System.Net.IPAddress source);
+}
