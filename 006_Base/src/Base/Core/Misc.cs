@@ -134,3 +134,8 @@ public static class Restart
         });
     }
 }
+
+public static class EnumerableExtensions
+{
+    public static HashSet<T> ToSet<T>(this IEnumerable<T> items) => new HashSet<T>(items);
+}

@@ -79,11 +79,17 @@ public static class Utils
         catch { return "Unknown"; }
     }
 
+    /// <summary>Ends the process now. Under Mono, Environment.Exit can wait forever on a thread that sits in native code, so the process ends through _exit once its output is flushed.</summary>
     public static void Exit(int code)
     {
-        try { Log.Flush(); } catch { }
+        try { Log.Flush(); Console.Out.Flush(); Console.Error.Flush(); } catch { }
+        if (!OperatingSystem.IsWindows())
+            _exit(code);
         Environment.Exit(code);
     }
+
+    [System.Runtime.InteropServices.DllImport("libc")]
+    static extern void _exit(int code);
 
     public static string ApplicationStartupExePath => Path.GetFullPath((System.Reflection.Assembly.GetEntryAssembly() ?? typeof(Utils).Assembly).Location);
     public static string ApplicationStartupPath => Path.GetDirectoryName(ApplicationStartupExePath);

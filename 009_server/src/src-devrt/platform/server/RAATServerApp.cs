@@ -5,7 +5,6 @@ using System.Net.Sockets;
 using System.Net;
 
 using Zalsabex;
-using Zalsabex.Log;
 
 using Base;
 

@@ -1,0 +1,7 @@
+namespace Eldelin
+{
+    static class Program
+    {
+        static void Main(string[] argv) => RAATServerApp.Go(argv);
+    }
+}
