@@ -9,7 +9,6 @@ using System.Timers;
 using System.Threading;
 using Base;
 using Eldelin;
-using Zalsabex.Less;
 
 namespace Zalsabex {
 	public static class RealTime {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using Base;
-using ZalsabexApp.PlatformTools.Core;
 
 namespace Eldelin
 {

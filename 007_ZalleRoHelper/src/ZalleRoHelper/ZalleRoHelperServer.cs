@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net;
 using Base;
 using Zalsabex;
-using ServiceManager;
 using Eldelin.JSONExtensions;
 
 namespace Eldelin
@@ -109,7 +108,7 @@ namespace Eldelin
 
             zalsabex_service_registration.AddOrUpdateService("zallero/" + UniqueId,
                                                          "com.roonlabs.zallero.tcp",
-                                                         endpoints: new[] {"tcp://__LOCALADDR__:" + _server.BoundPort},
+                                                         local_endpoints: new[] {"tcp://__LOCALADDR__:" + _server.BoundPort},
                                                          properties: new JDictionary
                                                                          {
                                                                              {"protocolVersion", "1"}

@@ -30,24 +30,33 @@ namespace Eldelin
 
 namespace Zalsabex
 {
-    /// <summary>System power notifications. DidWake fires when the machine resumes from sleep (seen as a jump of the wall clock).</summary>
+    /// <summary>
+    /// System notifications, seen from a 5 s tick: DidWake when the wall clock moved more than 30 s
+    /// between two ticks (the machine slept), TimeChanged when the wall clock moved 5 s more or less
+    /// than the process's own clock.
+    /// </summary>
     public sealed class SystemNotification
     {
         public static readonly SystemNotification Instance = new SystemNotification();
 
         public event Action DidWake;
+        public event Action TimeChanged;
 
         readonly System.Threading.Timer _timer;
         DateTime _last = DateTime.UtcNow;
+        readonly System.Diagnostics.Stopwatch _since = System.Diagnostics.Stopwatch.StartNew();
 
         SystemNotification()
         {
             _timer = new System.Threading.Timer(_ =>
             {
                 var now = DateTime.UtcNow;
-                var slept = now - _last > TimeSpan.FromSeconds(30);
+                var wall = now - _last;
+                var own = _since.Elapsed;
                 _last = now;
-                if (slept) DidWake?.Invoke();
+                _since.Restart();
+                if (wall > TimeSpan.FromSeconds(30)) DidWake?.Invoke();
+                if ((wall - own).Duration() > TimeSpan.FromSeconds(5)) TimeChanged?.Invoke();
             }, null, 5000, 5000);
         }
     }

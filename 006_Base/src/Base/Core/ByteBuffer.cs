@@ -29,7 +29,11 @@ public sealed class ByteBuffer
         return new ByteBuffer(ms.ToArray(), (int)ms.Length);
     }
 
-    public void Retain() => Interlocked.Increment(ref _refs);
+    public ByteBuffer Retain()
+    {
+        Interlocked.Increment(ref _refs);
+        return this;
+    }
 
     public void Release()
     {
@@ -43,6 +47,8 @@ public sealed class ByteBuffer
         Buffer.BlockCopy(Data, 0, r, 0, Length);
         return r;
     }
+
+    public static implicit operator byte[](ByteBuffer b) => b.ToArray();
 
     public string AsString() => System.Text.Encoding.UTF8.GetString(Data, 0, Length);
 }

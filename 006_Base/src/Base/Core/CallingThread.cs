@@ -13,18 +13,19 @@ public sealed class CallingThread
 
     public static CallingThread Current => new CallingThread(SynchronizationContext.Current);
 
-    public void Post(Action a)
+    /// <param name="description">names the work in the log when it fails</param>
+    public void Post(Action a, string description = null, object unused = null)
     {
         if (_cx != null)
-            _cx.Post(_ => _Run(a), null);
+            _cx.Post(_ => _Run(a, description), null);
         else
-            ThreadPool.QueueUserWorkItem(_ => _Run(a));
+            ThreadPool.QueueUserWorkItem(_ => _Run(a, description));
     }
 
-    static void _Run(Action a)
+    static void _Run(Action a, string description = null)
     {
         try { a(); }
-        catch (Exception e) { Log.WriteException("[callingthread] unhandled exception", e); }
+        catch (Exception e) { Log.WriteException("[callingthread] unhandled exception in " + (description ?? "posted work"), e); }
     }
 
     public void DoThreadPoolWork(Action<CallingThread> work)
@@ -34,10 +35,10 @@ public sealed class CallingThread
 
     public IDisposable AddOneShotTimer(TimeSpan delay, Action a) => AddOneShotTimer((int)Math.Max(0, delay.TotalMilliseconds), a);
 
-    public IDisposable AddOneShotTimer(int delay_ms, Action a)
+    public IDisposable AddOneShotTimer(int delay_ms, Action a, string description = null)
     {
         Timer t = null;
-        t = new Timer(_ => { t.Dispose(); Post(a); }, null, Timeout.Infinite, Timeout.Infinite);
+        t = new Timer(_ => { t.Dispose(); Post(a, description); }, null, Timeout.Infinite, Timeout.Infinite);
         t.Change(Math.Max(0, delay_ms), Timeout.Infinite);
         return t;
     }

@@ -37,6 +37,7 @@ public class JList : List<object>
 public static class JSONObjectExtensions
 {
     public static string GetOptString(this object o, string key) => (o as JDictionary)?.GetOptString(key);
+    public static string GetString(this object o, string key) => ((JDictionary)o).GetString(key);
 }
 
 /// <summary>JSON text to and from JDictionary / JList / string / double / bool / null.</summary>

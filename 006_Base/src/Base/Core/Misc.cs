@@ -138,4 +138,22 @@ public static class Restart
 public static class EnumerableExtensions
 {
     public static HashSet<T> ToSet<T>(this IEnumerable<T> items) => new HashSet<T>(items);
+
+    /// <summary>The items in consecutive lists of at most size items.</summary>
+    public static IEnumerable<List<T>> Partition<T>(this IEnumerable<T> items, int size)
+    {
+        var part = new List<T>(size);
+        foreach (var i in items)
+        {
+            part.Add(i);
+            if (part.Count == size) { yield return part; part = new List<T>(size); }
+        }
+        if (part.Count > 0) yield return part;
+    }
+}
+
+/// <summary>Stored data was written by a newer version of its format than this code reads.</summary>
+public class InvalidVersionException : Exception
+{
+    public InvalidVersionException(string message) : base(message) { }
 }

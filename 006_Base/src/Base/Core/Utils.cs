@@ -152,7 +152,11 @@ public static class Utils
     public static bool TryParseInt(string s, out int v) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out v);
     public static bool TryParseDouble(string s, out double v) => double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v);
     public static long ParseLong(string s) => long.Parse(s, CultureInfo.InvariantCulture);
-    public static T Parse<T>(string s) where T : struct, Enum => (T)Enum.Parse(typeof(T), s, true);
+    public static T Parse<T>(string s) where T : struct, Enum
+    {
+        var v = (T)Enum.Parse(typeof(T), s, true);
+        return Enum.IsDefined(typeof(T), v) ? v : throw new ArgumentException($"{s} is no {typeof(T).Name}");
+    }
 
     public static string ToXxd(byte[] buf, int offset, int count)
     {

@@ -120,7 +120,7 @@ namespace Zalsabex
 
             try
             {
-                r["exitcode"] = Eldelin.Utils.RunProcess(cmd, args, out string stdout, out string stderr);
+                r["exitcode"] = Base.Utils.RunProcess(cmd, args, out string stdout, out string stderr);
 
                 if (!string.IsNullOrWhiteSpace(stdout))
                     r["stdout"] = stdout;

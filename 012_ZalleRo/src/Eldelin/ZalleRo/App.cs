@@ -18,7 +18,7 @@ namespace Eldelin
         [STAThread]
         public static void Main(String[] argv)
         {
-            if (int.Parse(Utils.OSVersion.Substring(8)) < 10)
+            if (OperatingSystem.IsWindows() && int.Parse(Utils.OSVersion.Substring(8)) < 10)
             {
                 MessageBox.Show("This device is not compatible with Zalsabex 2.0. For more information, visit https://help.example/Zalsabex/Help_Zalsabex2", "Fatal Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Utils.Exit(11);
@@ -175,14 +175,14 @@ namespace Eldelin
                         {
                             switch (s)
                             {
-                                case RAATStartStatus.Ok:
+                                case RAATStartStatus.Started:
                                     good(w);
                                     break;
-                                case RAATStartStatus.RaatAlreadyRunning:
+                                case RAATStartStatus.Connected:
                                     good(w);
                                     break;
                             }
-                        }, ref _p[w]);
+                        }, out _p[w]);
                     }
                     catch
                     {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading;
 using Base;
 using Eldelin;
-using Zalsabex.ServiceProxy.Events;
+using Zalsabex.ServiceProxies;
 
 namespace Zalsabex.Analytics
 {

@@ -8,7 +8,6 @@ using System.Collections.Concurrent;
 using System.Security;
 using System.Security.Authentication;
 using Base;
-using Zalsabex.Implementation;
 using Eldelin;
 
 using System.Net.Http;
