@@ -561,6 +561,8 @@ namespace Eldelin
         }
         public void GuiQuit()
         {
+            // the tray icon belongs to the UI thread (Mono's WinForms waits forever for it elsewhere)
+            if (_win.InvokeRequired) { _win.Invoke((Action)GuiQuit); return; }
             _systrayicon.Dispose();
             _systraymenu.Dispose();
         }
