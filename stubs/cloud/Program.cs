@@ -114,9 +114,9 @@ async Task Handle(HttpListenerContext ctx)
         if (path == "_/remotesupport")
             return (200, AskRemoteSupport(req.QueryString["name"], body));
 
-        if (path.StartsWith("config.vendor.example/1/q/"))
+        if ((path + "/").StartsWith("config.vendor.example/1/q/"))
         {
-            var prefixes = path.Substring("config.vendor.example/1/q/".Length).Split(',', StringSplitOptions.RemoveEmptyEntries);
+            var prefixes = (path + "/").Substring("config.vendor.example/1/q/".Length).TrimEnd('/').Split(',', StringSplitOptions.RemoveEmptyEntries);
             bitRequests.Add(Obj());
             var r = new JsonObject();
             foreach (var b in bits)
