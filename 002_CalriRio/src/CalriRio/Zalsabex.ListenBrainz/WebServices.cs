@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Base;
 using Eldelin;
+using Zalsabex.LastFm;
 
 namespace Zalsabex.ListenBrainz
 {

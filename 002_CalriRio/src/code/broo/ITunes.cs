@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System;
-using Eldelin.Web;
+using System.Web;
 
 namespace Zalsabex
 {

@@ -59,5 +59,6 @@ public sealed class ByteBufferStream : MemoryStream
     public ByteBufferStream() { }
     public ByteBufferStream(ByteBuffer bb) : base(bb.Data, 0, bb.Length, false) { }
 
-    public ByteBuffer ToByteBuffer() => ByteBuffer.Get(GetBuffer(), 0, (int)Length);
+    /// <summary>What was written, as a ByteBuffer.</summary>
+    public ByteBuffer Buffer => ByteBuffer.Get(GetBuffer(), 0, (int)Length);
 }

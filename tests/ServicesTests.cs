@@ -1,0 +1,118 @@
+using System.Net;
+using System.Text;
+using Zalsabex;
+using Zalsabex.ListenBrainz;
+
+namespace Tests;
+
+/// <summary>Sends the services' fixed https URLs to a loopback listener, as -cloudurl does.</summary>
+[Collection("process state")]
+public class ServicesTests
+{
+    sealed class Listener : IDisposable
+    {
+        readonly HttpListener _l = new();
+        readonly EasyHttp.IUrlRewriter _rewriter;
+        public readonly List<(string path, string auth, string body)> Requests = new();
+        public Func<string, (int, string, Dictionary<string, string>)> Answer;
+
+        public Listener()
+        {
+            var url = $"http://127.0.0.1:{ProgramRunner.FreePort()}/";
+            _l.Prefixes.Add(url);
+            _l.Start();
+            _rewriter = new CloudUrlRewriter(url);
+            EasyHttp.UrlRewriters.Add(_rewriter);
+            new Thread(() =>
+            {
+                while (_l.IsListening)
+                {
+                    HttpListenerContext c;
+                    try { c = _l.GetContext(); } catch { return; }
+                    var body = new StreamReader(c.Request.InputStream).ReadToEnd();
+                    lock (Requests) Requests.Add((c.Request.Url.AbsolutePath, c.Request.Headers["Authorization"], body));
+                    var (status, text, headers) = Answer(c.Request.Url.AbsolutePath);
+                    c.Response.StatusCode = status;
+                    foreach (var h in headers ?? new()) c.Response.Headers[h.Key] = h.Value;
+                    var b = Encoding.UTF8.GetBytes(text);
+                    c.Response.OutputStream.Write(b, 0, b.Length);
+                    c.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Dispose() { EasyHttp.UrlRewriters.Remove(_rewriter); _l.Stop(); }
+    }
+
+    [Fact]
+    public void ListenBrainzValidatesTokensAndSubmitsListens()
+    {
+        using var l = new Listener();
+        l.Answer = path => path.EndsWith("validate-token")
+            ? (200, "{\"valid\":true,\"user_name\":\"ann\",\"code\":200}", null)
+            : (200, "{\"status\":\"ok\"}", new() { { "X-RateLimit-Remaining", "42" }, { "X-RateLimit-Limit", "50" } });
+        var ws = new WebServices();
+
+        var validated = new TaskCompletionSource<Result<Zalsabex.LastFm.UserInfo>>();
+        ws.ValidateToken("tok", r => validated.TrySetResult(r));
+        Assert.True(validated.Task.Wait(10000));
+        Assert.True(validated.Task.Result.IsSuccess);
+        Assert.Equal("ann", validated.Task.Result.Value.Username);
+
+        ws.UserToken = "tok";
+        var r = ws.SubmitSingle(1700000000, "Artist", "Track").Result;
+        Assert.True(r.Success);
+        Assert.Equal(42, r.RateLimit.Remaining);
+        var submit = l.Requests.Single(x => x.path.EndsWith("submit-listens"));
+        Assert.Equal("/api.listenbrainz.org/1/submit-listens", submit.path);
+        Assert.Equal("Token tok", submit.auth);
+        var payload = (JDictionary)JSON.JsonDecode(submit.body);
+        Assert.Equal("single", payload.GetString("listen_type"));
+        var listen = (JDictionary)((JList)payload["payload"])[0];
+        Assert.Equal(1700000000.0, listen["listened_at"]);
+        Assert.Equal("Track", ((JDictionary)listen["track_metadata"]).GetString("track_name"));
+
+        l.Answer = _ => (401, "{\"code\":401,\"error\":\"Invalid token\"}", null);
+        Assert.False(ws.SubmitSingle(1700000001, "Artist", "Track").Result.Success);
+        var invalid = new TaskCompletionSource<Result<Zalsabex.LastFm.UserInfo>>();
+        ws.ValidateToken("bad", x => invalid.TrySetResult(x));
+        Assert.True(invalid.Task.Wait(10000));
+        Assert.False(invalid.Task.Result.IsSuccess);
+    }
+
+    [Fact]
+    public void DnsProviderAnswersFromTheSystemResolverForLocalNames()
+    {
+        var dns = new ZalsabexDnsProvider();
+        var r = dns.Query("localhost").Result;
+        Assert.True(r.IsSuccess);
+        Assert.True(IPAddress.IsLoopback(r.Address));
+    }
+
+    [Fact]
+    public void AnalyticsEventsAreKeptAcrossARestartAndPushedToTheEventsService()
+    {
+        using var cloud = new Cloud();
+        Zalsabex.ServiceProxies.EventsProxy.OverrideBaseUrl = cloud.Url + "events.eventservice.example/";
+        var dir = Path.Combine(Path.GetTempPath(), "zallero-events-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+
+        var first = new Zalsabex.Analytics.EventManager(dir);
+        Zalsabex.Analytics.EventManager.Instance = first;
+        first.AddUserId("zalsabex:u1");
+        first.Report(new Zalsabex.Analytics.Event { Type = "test.played", Properties = { { "track", "t1" } } });
+        first.Report(new Zalsabex.Analytics.Event { Type = "nodot" });
+        first.Dispose();
+
+        var second = new Zalsabex.Analytics.EventManager(dir);
+        Zalsabex.Analytics.EventManager.Instance = second;
+        second.Flush();
+        JList events = null;
+        Assert.True(ProgramRunner.Eventually(() => (events = (JList)cloud.State()["events"]).Count > 0, 10000));
+        Assert.Equal(["test.played"], events.Cast<JDictionary>().Select(x => x.GetString("type")));
+        Assert.Equal(["zalsabex:u1"], (JList)((JDictionary)events[0])["user_ids"]);
+        Assert.Equal("t1", ((JDictionary)((JDictionary)events[0])["properties"]).GetString("track:STRING"));
+        second.Dispose();
+        Zalsabex.ServiceProxies.EventsProxy.OverrideBaseUrl = null;
+    }
+}
