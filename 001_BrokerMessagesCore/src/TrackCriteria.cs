@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Sooid = System.Sooid;
 using Messaging;
-using Zalsabex.Base;
 
 namespace MusicQuery {
   /// <summary>

@@ -1,5 +1,7 @@
 using System;
 
+namespace Messaging
+{
 public interface IMessage : ICloneable
 {
 	string MessageTypeName
@@ -11,7 +13,8 @@ public interface IMessage : ICloneable
 	void SetField(string name, object value);
 	IMessage MakeObjectField(string name);
 
-	void Validate(string prefix);
+	void Validate(string prefix = "");
 
 	void Clear();
+}
 }

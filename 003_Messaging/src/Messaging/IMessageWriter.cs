@@ -1,5 +1,7 @@
 using System;
 
+namespace Messaging
+{
 public interface IMessageWriter
 {
 	void WriteField(string name, int value);
@@ -17,4 +19,5 @@ public interface IMessageWriter
 	void WriteMessage(string name, IMessage value);
 
 	void Close();
+}
 }

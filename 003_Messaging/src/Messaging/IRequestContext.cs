@@ -1,3 +1,5 @@
+namespace Messaging
+{
 public interface IRequestContext
 {
 	void SendResponse(IMessage m, bool isFinal);
@@ -7,3 +9,4 @@ public interface IRequestContext
 }
 
 public delegate void RequestContextDiedDelegate(IRequestContext cx);
+}

@@ -1,5 +1,4 @@
 using Messaging;
-using Zalsabex.Messages;
 using System;
 using System.Collections.Generic;
 namespace Eldelin.Msg.Metadata {

@@ -51,5 +51,14 @@ namespace Messaging
 
             return SetFieldParse(fieldname, t, val, ref dynamicmessage);
         }
+
+        /// <summary>
+        /// the text form of a field value that did not arrive as type t (text coders hand every
+        /// scalar on as a string), for t.Parse
+        /// </summary>
+        public static object GetFieldUnnumerate(Type t, object val, ref DynamicMessage dynamicmessage)
+        {
+            return val as string ?? Convert.ToString(val, System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -13,12 +13,15 @@ public readonly struct Sooid : IEquatable<Sooid>, IComparable<Sooid>
         Buffer.BlockCopy(bytes, offset, _bytes, 0, count);
     }
 
+    public int ArrayLength => _bytes?.Length ?? 0;
+
     public byte[] ToArray() => (byte[])(_bytes ?? []).Clone();
     public byte[] ToByteArray() => ToArray();
 
     public static Sooid Parse(string s) => new Sooid(Convert.FromHexString(s));
 
     public override string ToString() => Convert.ToHexString(_bytes ?? []).ToLowerInvariant();
+    public string ToStringSafe() => ToString();
 
     public bool Equals(Sooid other) => (_bytes ?? []).AsSpan().SequenceEqual(other._bytes ?? []);
     public override bool Equals(object obj) => obj is Sooid s && Equals(s);

@@ -34,7 +34,7 @@ namespace MusicDb
       private System.Nullable<System.Boolean> _ClearBaseClassicalBiography;
       private Eldelin.Msg.Metadata.Biography _ClassicalBiography;
       private System.Nullable<System.Boolean> _ClearBaseYearsActive;
-      private Eldelin.Msg.Common.YearRange _YearsActive;
+      private Eldelin.Msg.Metadata.YearRange _YearsActive;
       private List<System.String> _Tags = new List<System.String>();
       private System.Nullable<System.Boolean> _ClearBaseImageIds;
       private List<System.Int64> _AddImageIds = new List<System.Int64>();
@@ -325,7 +325,7 @@ namespace MusicDb
          }
       }
 
-      public Eldelin.Msg.Common.YearRange YearsActive
+      public Eldelin.Msg.Metadata.YearRange YearsActive
       {
          get {
             return this._YearsActive;
@@ -735,7 +735,7 @@ namespace MusicDb
          case 'Y':
             if (name == "YearsActive")
             {
-               Eldelin.Msg.Common.YearRange typedvalue = (Eldelin.Msg.Common.YearRange)value;
+               Eldelin.Msg.Metadata.YearRange typedvalue = (Eldelin.Msg.Metadata.YearRange)value;
                this.YearsActive = typedvalue;
                return;
             }
@@ -862,7 +862,7 @@ namespace MusicDb
          _CloneResult.ClearBaseYearsActive = this.ClearBaseYearsActive;
          if ((this._YearsActive != null))
          {
-            _CloneResult.YearsActive = (Eldelin.Msg.Common.YearRange)this.YearsActive.Clone();
+            _CloneResult.YearsActive = (Eldelin.Msg.Metadata.YearRange)this.YearsActive.Clone();
          }
          foreach (System.String item in _Tags)
          {
@@ -1152,7 +1152,7 @@ namespace MusicDb
          }
          if (name == "YearsActive")
          {
-            this._YearsActive = new Eldelin.Msg.Common.YearRange();
+            this._YearsActive = new Eldelin.Msg.Metadata.YearRange();
             return _YearsActive;
          }
          if (name == "AddRelationships")

@@ -7,7 +7,8 @@ namespace PELRAVIA
 		Document = 2,
 		EndOfElementList = 3,
 
-		// types
+		// types; every scalar type has ScalarFlag set
+		ScalarFlag = 0x80,
 
 		String = 0x81,
 		Int32 = 0x82,
@@ -16,6 +17,13 @@ namespace PELRAVIA
 		Double = 0x85,
 		ByteStream = 0x88,
 		Sooid = 0x89,
+		BooleanTrue = 0x86,
+		BooleanFalse = 0x87,
+		Xml = 0x8a,
+		Xml2 = 0x8b,
+		Xml3 = 0x8c,
+		Xml4 = 0x8d,
+		XmlType = 0x8e,
 		Boolean = 0x8f
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Messaging;
 using Eldelin.Msg.Metadata;
-using Eldelin.Msg.Metadata.Common;
 
 namespace MusicDb
 {

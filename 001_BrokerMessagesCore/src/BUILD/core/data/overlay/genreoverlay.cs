@@ -1,7 +1,6 @@
 using System;
 using Messaging;
 using Eldelin.Msg.Metadata;
-using Eldelin.Msg.Metadata.Common;
 
 namespace MusicDb
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Messaging;
 using Eldelin.Msg.Metadata;
-using Eldelin.Msg.Metadata.Common;
-using Eldelin.Msg.Metadata.Work;
 
 namespace MusicDb
 {

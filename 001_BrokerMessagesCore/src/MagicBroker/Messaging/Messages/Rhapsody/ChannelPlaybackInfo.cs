@@ -1,5 +1,4 @@
 using System;
-using Audio;
 using Eldelin.Msg.Metadata;
 using Messaging;
 

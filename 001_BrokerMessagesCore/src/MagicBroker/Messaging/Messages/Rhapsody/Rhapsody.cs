@@ -1,5 +1,4 @@
 using System;
-using Zalsabex.Messages;
 using Messaging;
 
 namespace Eldelin.Msg.Rhapsody

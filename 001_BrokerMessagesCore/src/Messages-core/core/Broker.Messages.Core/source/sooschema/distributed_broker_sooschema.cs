@@ -1,5 +1,4 @@
 using Messaging;
-using Media.Messages;
 
 public class distributed_broker_sooschema
 {

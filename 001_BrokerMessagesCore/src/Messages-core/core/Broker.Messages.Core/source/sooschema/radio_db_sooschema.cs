@@ -1,5 +1,4 @@
 using Messaging;
-using Media.Messages;
 
 public class radio_db_sooschema
 {

@@ -1,6 +1,5 @@
 using System;
 using Messaging;
-using Media.Messages;
 
 public class transport_db_sooschema
 {
