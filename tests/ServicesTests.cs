@@ -112,7 +112,6 @@ public class ServicesTests
         Assert.Equal(["test.played"], events.Cast<JDictionary>().Select(x => x.GetString("type")));
         Assert.Equal(["zalsabex:u1"], (JList)((JDictionary)events[0])["user_ids"]);
         Assert.Equal("t1", ((JDictionary)((JDictionary)events[0])["properties"]).GetString("track:STRING"));
-        second.Dispose();
         Zalsabex.ServiceProxies.EventsProxy.OverrideBaseUrl = null;
     }
 }

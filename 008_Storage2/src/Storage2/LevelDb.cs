@@ -97,20 +97,21 @@ public sealed class Database : IDisposable, IEnumerable<KeyValuePair<byte[], Byt
         throw new Exception(msg);
     }
 
+    /// <summary>Runs op on the open database; a failure of the database itself is reported through Error.</summary>
     void Run(Action<IntPtr> op)
     {
-        try
+        lock (_lock)
         {
-            lock (_lock)
+            if (_db == IntPtr.Zero) throw new ObjectDisposedException(nameof(Database));
+            try
             {
-                if (_db == IntPtr.Zero) throw new ObjectDisposedException(nameof(Database));
                 op(_db);
             }
-        }
-        catch (System.Exception e)
-        {
-            Error?.Invoke(this, e);
-            throw;
+            catch (System.Exception e)
+            {
+                Error?.Invoke(this, e);
+                throw;
+            }
         }
     }
 
