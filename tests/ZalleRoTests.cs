@@ -21,7 +21,7 @@ public class ConnectOrStartTests
         var first = new List<RAATStartStatus>();
         var second = new List<RAATStartStatus>();
         Slot a = new(), b = new();
-        var ta = new Thread(() => RAATServer.ConnectOrStartAndWaitForExit(path, "-nointernetdiscovery", s => { lock (first) first.Add(s); }, out a.P));
+        var ta = new Thread(() => RAATServer.ConnectOrStartAndWaitForExit(path, "-nointernetdiscovery -cloudurl=http://127.0.0.1:1/", s => { lock (first) first.Add(s); }, out a.P));
         ta.Start();
         Assert.True(ProgramRunner.Eventually(() => { lock (first) return first.Contains(RAATStartStatus.Started); }, 10000));
         Assert.True(ProgramRunner.Eventually(() => { using var c = new TcpClient("127.0.0.1", port); return true; }, 10000));
@@ -52,7 +52,7 @@ public class ZalleRoTests
         using var x = Process.Start(new ProcessStartInfo("Xvfb", display + " -screen 0 640x480x24") { UseShellExecute = false, RedirectStandardError = true });
         Environment.SetEnvironmentVariable("DISPLAY", display);
         Thread.Sleep(1000);
-        using var zr = new ProgramRunner(Path.Combine(dir, "ZalleRo.exe"), "-nointernetdiscovery -nopush=1 -cloudurl=http://127.0.0.1:1/");
+        using var zr = new ProgramRunner(Path.Combine(dir, "ZalleRo.exe"), "-nointernetdiscovery -nopush=1 -cloudurl=http://127.0.0.1:1/ -disablesoodmulticast -disablesoodbroadcast -disablesoodscan");
         try
         {
             int Count(string exe) => Pids(Path.Combine(dir, exe)).Count();
