@@ -16,9 +16,11 @@ public sealed class Helper : IDisposable
     public readonly string DeviceId;
     public readonly int Port;
 
-    public Helper()
+    public Helper() : this(null) { }
+
+    public Helper(string datahome)
     {
-        Program = ProgramRunner.Program("ZalleRoHelper.exe", $"-cloudurl={Cloud.Url} -disablesoodmulticast -disablesoodbroadcast -disablesoodscan -pushtimeoutms=1000");
+        Program = ProgramRunner.Program("ZalleRoHelper.exe", $"-cloudurl={Cloud.Url} -disablesoodmulticast -disablesoodbroadcast -disablesoodscan -pushtimeoutms=1000", datahome);
         JDictionary device = null;
         Assert.True(ProgramRunner.Eventually(() => (device = ((JDictionary)Cloud.State()["devices"]).Values.Cast<JDictionary>().FirstOrDefault()) != null), Program.Output);
         DeviceId = device.GetString("deviceId");
@@ -167,5 +169,19 @@ public class UpdatesTests
             Assert.Equal(0, h.Program.ExitCode);
         }
         finally { File.Delete(target); }
+    }
+
+    [Fact]
+    public void KeepsItsUpdateModeAndUniqueIdAcrossRuns()
+    {
+        string datahome, device;
+        using (var first = new Helper())
+        {
+            Assert.Equal("Success", first.Ask(1, "{\"request\":\"set_update_mode\",\"mode\":\"Disabled\"}")[0].GetString("status"));
+            (datahome, device) = (first.Program.DataHome, first.DeviceId);
+        }
+        using var second = new Helper(datahome);
+        Assert.Equal(device, second.DeviceId);
+        Assert.Equal("Disabled", ((JDictionary)second.Ask(1, "{\"request\":\"updates_get\"}")[0]["updates"]).GetString("update_mode"));
     }
 }
