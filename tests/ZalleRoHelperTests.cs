@@ -18,7 +18,7 @@ public sealed class Helper : IDisposable
 
     public Helper() : this(null) { }
 
-    public Helper(string datahome)
+    internal Helper(string datahome)
     {
         Program = ProgramRunner.Program("ZalleRoHelper.exe", $"-cloudurl={Cloud.Url} -disablesoodmulticast -disablesoodbroadcast -disablesoodscan -pushtimeoutms=1000", datahome);
         JDictionary device = null;
