@@ -1,38 +1,14 @@
-// Catalogue messages that the other messages name and no file held: each in the catalogue's
-// generated style, in its plainest form (no file reads a field of them; what they are sent keeps
-// its fields through the dynamic message).
+// Catalogue messages that the other messages name and no file held, in their plainest form:
+// no file reads a field of them, so each is a message with no fields of its own; what it is sent
+// keeps its fields through the dynamic message, as in every generated message.
 namespace Eldelin.Msg.Common
 {
-    public class DateTime : Messaging.IBinaryMessage, Messaging.IMessage, System.ICloneable
+    /// <summary>What every field-less catalogue message does, in the generated messages' way.</summary>
+    public abstract class PlainMessage<T> : Messaging.IMessage, System.ICloneable where T : PlainMessage<T>, new()
     {
         private Messaging.DynamicMessage _dynamicmessage;
 
-        public DateTime()
-        {
-        }
-
-        public virtual int TypeId
-        {
-            get { return 2; }
-        }
-
-        public virtual int SchemaId
-        {
-            get { return 1; }
-        }
-
-        public virtual void Serialize(System.IO.Stream s)
-        {
-        }
-
-        public virtual void Deserialize(byte[] r, ref int pos)
-        {
-        }
-
-        public static Eldelin.Msg.Common.DateTime Empty
-        {
-            get { return Singleton.Instance; }
-        }
+        public static T Empty { get; } = new T();
 
         public string MessageTypeName
         {
@@ -53,7 +29,7 @@ namespace Eldelin.Msg.Common
 
         public object Clone()
         {
-            Eldelin.Msg.Common.DateTime clone = new Eldelin.Msg.Common.DateTime();
+            T clone = new T();
             if (null != _dynamicmessage)
                 clone._dynamicmessage = (Messaging.DynamicMessage)_dynamicmessage.Clone();
             return clone;
@@ -80,10 +56,26 @@ namespace Eldelin.Msg.Common
         {
             _dynamicmessage = null;
         }
+    }
 
-        internal class Singleton
+    /// <summary>A field-less binary message: its schema and type id, and nothing to write or read.</summary>
+    public abstract class PlainBinaryMessage<T> : PlainMessage<T>, Messaging.IBinaryMessage where T : PlainBinaryMessage<T>, new()
+    {
+        public abstract int SchemaId { get; }
+        public abstract int TypeId { get; }
+
+        public virtual void Serialize(System.IO.Stream s)
         {
-            public static Eldelin.Msg.Common.DateTime Instance = new Eldelin.Msg.Common.DateTime();
         }
+
+        public virtual void Deserialize(byte[] r, ref int pos)
+        {
+        }
+    }
+
+    public class DateTime : PlainBinaryMessage<DateTime>
+    {
+        public override int SchemaId { get { return 1; } }
+        public override int TypeId { get { return 2; } }
     }
 }
