@@ -46,17 +46,7 @@ public static class JSON
     public static object JsonDecode(string json)
     {
         using var doc = JsonDocument.Parse(json);
-        var e = doc.RootElement;
-        return e.ValueKind switch
-        {
-            JsonValueKind.Object => e.ToJDictionary(),
-            JsonValueKind.Array => e.ToJList(),
-            JsonValueKind.String => e.GetString(),
-            JsonValueKind.Number => e.GetDouble(),
-            JsonValueKind.True => true,
-            JsonValueKind.False => false,
-            _ => null
-        };
+        return SystemTextJsonExtensions.ConvertValue(doc.RootElement);
     }
 
     public static string JsonEncode(object o, bool indented = false)

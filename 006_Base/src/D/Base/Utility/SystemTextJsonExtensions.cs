@@ -26,7 +26,7 @@ public static class SystemTextJsonExtensions
             .Select(x => (object?)ConvertValue(x)));
     }
 
-    private static object? ConvertValue(JsonElement val)
+    internal static object? ConvertValue(JsonElement val)
     {
         return val.ValueKind switch
         {
