@@ -97,6 +97,14 @@ public class MessagingTests
         Assert.Equal("Tagged", ((JDictionary)track["LocalMetadata"]).GetString("Title"));
         Assert.Equal("010203", track.GetString("TrackId"));
 
+        sw = new StringWriter();
+        enc = new JsonMessageEncoder(sw);
+        enc.EncodeMessage(new Eldelin.Msg.Metadata.Credit());
+        enc.EncodeMessage(new Eldelin.Msg.Metadata.YearRange { StartYear = 1959, EndYear = 1961 });
+        var list = (JList)Base.JSON.JsonDecode(sw + "]");
+        Assert.Empty((JDictionary)((JDictionary)list[0])["message:Eldelin.Msg.Metadata.Credit"]);
+        Assert.Equal(1961.0, ((JDictionary)((JDictionary)list[1])["message:Eldelin.Msg.Metadata.YearRange"])["EndYear"]);
+
         var text = StringMessageWriter.MessageToString(Track());
         Assert.Contains("Title", text);
         Assert.Contains("Song", text);

@@ -100,6 +100,7 @@ public class ServicesTests
         var first = new Zalsabex.Analytics.EventManager(dir);
         Zalsabex.Analytics.EventManager.Instance = first;
         first.AddUserId("zalsabex:u1");
+        first.SetSuperProperty("build", 7);
         first.Report(new Zalsabex.Analytics.Event { Type = "test.played", Properties = { { "track", "t1" } } });
         first.Report(new Zalsabex.Analytics.Event { Type = "nodot" });
         first.Dispose();
@@ -112,6 +113,26 @@ public class ServicesTests
         Assert.Equal(["test.played"], events.Cast<JDictionary>().Select(x => x.GetString("type")));
         Assert.Equal(["zalsabex:u1"], (JList)((JDictionary)events[0])["user_ids"]);
         Assert.Equal("t1", ((JDictionary)((JDictionary)events[0])["properties"]).GetString("track:STRING"));
+        Assert.Equal(7.0, ((JDictionary)((JDictionary)events[0])["properties"])["build:INTEGER"]);
         Zalsabex.ServiceProxies.EventsProxy.OverrideBaseUrl = null;
+    }
+
+    [Fact]
+    public void AnalyticsEventsAnsweredServiceUnavailableAreSentAgain()
+    {
+        using var l = new Listener();
+        var status = 503;
+        l.Answer = _ => (status, "{\"status\":\"Success\"}", null);
+        var dir = Path.Combine(Path.GetTempPath(), "zallero-events-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        using var m = new Zalsabex.Analytics.EventManager(dir);
+        Zalsabex.Analytics.EventManager.Instance = m;
+        m.AddUserId("zalsabex:u1");
+        m.Report(new Zalsabex.Analytics.Event { Type = "test.retried" });
+        m.Flush();
+        Assert.True(ProgramRunner.Eventually(() => l.Requests.Count == 1, 10000));
+        status = 200;
+        Assert.True(ProgramRunner.Eventually(() => { m.Flush(); return l.Requests.Count > 1; }, 10000));
+        Assert.Contains("test.retried", l.Requests[1].body);
     }
 }

@@ -30,6 +30,7 @@ public class StorageTests
         Assert.Equal(["apple", "apricot"], a.KeysInRange(B("a"), B("b")).Select(S));
         Assert.Equal(["1", "2"], a.LoadInRange(B("a"), B("b")).Select(x => S(x.Value.ToArray())));
         Assert.Equal(["apple", "apricot", "banana"], a.Keys.Select(S));
+        Assert.Equal(["apricot", "banana"], a.LoadFrom(B("apr")).Select(x => S(x.Key)));
 
         a.Delete("apple");
         Assert.False(a.Contains(B("apple")));

@@ -139,6 +139,8 @@ public class ZalleRoHelperTests : IClassFixture<Helper>
         var uploads = ((JList)_h.Cloud.State()["uploads"]).Cast<JDictionary>().ToList();
         Assert.Equal(["init", "starting", "upload"], uploads.Select(x => x.GetString("action")));
         Assert.Contains("Starting ZalleRo", uploads[2].GetString("content"));
+        Assert.StartsWith("UnexpectedError\n", _h.Cloud.Post("_/remotesupport?name=upload_log", "{\"upload_url\":\"http://127.0.0.1:1/upload\"}"));
+        Assert.False(_h.Program.HasExited);
     }
 }
 

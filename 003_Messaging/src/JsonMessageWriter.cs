@@ -28,7 +28,7 @@ namespace Messaging
 		public void FlushMessage()
 		{
 			if (_levels.Count == 0)
-				_w.Write("{");
+				_w.Write("{}");
 			while (_levels.Count > 0)
 				_w.Write(_levels.Pop().array ? "]" : "}");
 		}

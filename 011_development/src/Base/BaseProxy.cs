@@ -41,6 +41,7 @@ namespace Zalsabex.ServiceProxies
                 using var res = await EasyHttp.PostAsync(p, ctok);
                 if (res.StatusCode == 401 || res.StatusCode == 403) return Status.Unauthorized;
                 if (res.StatusCode == 404) return Status.NotFound;
+                if (res.StatusCode == 503) return Status.ServiceUnavailable;
                 if (res.StatusCode != 200)
                     return new Result<JDictionary>(Status.UnexpectedError, $"[{_servicename}] HTTP {res.StatusCode}");
                 var j = await res.GetJDictionaryAsync();

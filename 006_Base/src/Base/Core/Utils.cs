@@ -66,7 +66,7 @@ public static class Utils
     public static string MachineName => Environment.MachineName;
 
     public static string Platform => (OperatingSystem.IsWindows() ? "Windows" : OperatingSystem.IsMacOS() ? "MacOS" : "Linux")
-                                     + (Environment.Is64BitProcess ? " x64" : " x86");
+                                     + " " + System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString().ToLowerInvariant();
 
     public static string OSVersion => OperatingSystem.IsWindows() ? WinVersion.OSVersion : "Linux " + Environment.OSVersion.Version;
 
@@ -150,8 +150,6 @@ public static class Utils
     public static string UrlEncode(string s) => Uri.EscapeDataString(s);
 
     public static bool TryParseInt(string s, out int v) => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out v);
-    public static bool TryParseDouble(string s, out double v) => double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out v);
-    public static long ParseLong(string s) => long.Parse(s, CultureInfo.InvariantCulture);
     public static T Parse<T>(string s) where T : struct, Enum
     {
         var v = (T)Enum.Parse(typeof(T), s, true);

@@ -12,7 +12,6 @@ namespace Zalsabex
     {
         public sealed class Command
         {
-            public string Name;
             public Action<MooRequestContext, MooMessage> Action;
         }
 
@@ -28,7 +27,7 @@ namespace Zalsabex
 
         public void Add(string name, Action<MooRequestContext, MooMessage> action)
         {
-            lock (_commands) _commands[name] = new Command { Name = name, Action = action };
+            lock (_commands) _commands[name] = new Command { Action = action };
         }
 
         public Command Get(string name)
@@ -46,11 +45,18 @@ namespace Zalsabex
                 cx.Complete(url == null ? "InvalidRequest" : "NotAvailable");
                 return;
             }
-            var up = new RemoteSupportUploader(Path.GetFileName(file), url);
-            await up.Start();
-            using (var s = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                await up.Finish(s);
-            cx.Complete("Success", new JDictionary { { "filename", Path.GetFileName(file) } });
+            try
+            {
+                var up = new RemoteSupportUploader(Path.GetFileName(file), url);
+                await up.Start();
+                using (var s = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    await up.Finish(s);
+                cx.Complete("Success", new JDictionary { { "filename", Path.GetFileName(file) } });
+            }
+            catch (Exception e)
+            {
+                cx.Complete("UnexpectedError", new JDictionary { { "message", e.Message }, { "stacktrace", e.StackTrace } });
+            }
         }
     }
 }

@@ -85,7 +85,7 @@ namespace Zalsabex.Analytics
             BinaryHelper.WriteInteger(nonnullsuper.Count, s);
             foreach (var kvp in nonnullsuper) {
                 BinaryHelper.WriteString(kvp.Key.ToString(), s);
-                BinaryHelper.WriteString(kvp.Value.ToString(), s);
+                BinaryHelper.WriteString(JSON.JsonEncode(kvp.Value), s);
             }
         }
 
@@ -112,7 +112,7 @@ namespace Zalsabex.Analytics
                 count = BinaryHelper.ReadInteger(r, ref pos);
                 for (var i = 0; i < count; i++) {
                     var key = BinaryHelper.ReadString(r, ref pos);
-                    var value = new PropertyValue(r, ref pos);
+                    var value = JSON.JsonDecode(BinaryHelper.ReadString(r, ref pos));
                     SuperPropertiesJson[key] = value;
                 }
             }
