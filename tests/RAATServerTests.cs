@@ -54,5 +54,9 @@ public class RAATServerTests
         var state = new StreamReader(manager.GetStream()).ReadToEnd();
         Assert.Contains("unique_id=" + unique_id, state);
         Assert.Contains("bits={\"volume\":7}", state);
+
+        var info = (JDictionary)((JList)cloud.State()["bitRequests"])[0];
+        Assert.Equal("Linux " + System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString().ToLowerInvariant(), info.GetString("platform"));
+        Assert.Equal((1.0, "dev"), (info["machineversion"], info.GetString("branch")));
     }
 }

@@ -11,7 +11,6 @@ namespace Eldelin
 			{
 				var path = Base.Utils.PathForResource(name);
 				version = path == null ? null : Version.Deserialize(File.ReadAllText(path).Replace("\r", ""));
-				version ??= new Version(0, "0.0 (dev)", "dev");
 				return path != null;
 			}
 		}
