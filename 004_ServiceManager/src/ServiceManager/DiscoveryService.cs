@@ -98,10 +98,8 @@ namespace Zalsabex.ServiceProxies.DiscoveryService
     /// <summary>The internet discovery service: devices register their services, and others query for them.</summary>
     public class Proxy : BaseProxy
     {
-        public static string OverrideBaseUrl;
-
-        public Proxy(string baseurl = null)
-            : base("https://discovery.vendor.example/", 1, "discovery", () => OverrideBaseUrl, null, baseurl)
+        public Proxy()
+            : base("https://discovery.vendor.example/", 1, "discovery", null, null, null)
         {
         }
 

@@ -8,8 +8,6 @@ namespace Eldelin.Msg.Common
     {
         private Messaging.DynamicMessage _dynamicmessage;
 
-        public static T Empty { get; } = new T();
-
         public string MessageTypeName
         {
             get { return GetType().FullName; }

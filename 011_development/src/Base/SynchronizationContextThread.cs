@@ -21,14 +21,6 @@ namespace Eldelin
 
         public override void Post(SendOrPostCallback d, object state) => _queue.Add(() => d(state));
 
-        public override void Send(SendOrPostCallback d, object state)
-        {
-            if (Thread.CurrentThread == _thread) { d(state); return; }
-            using var done = new ManualResetEventSlim();
-            _queue.Add(() => { try { d(state); } finally { done.Set(); } });
-            done.Wait();
-        }
-
         void _Run()
         {
             SetSynchronizationContext(this);

@@ -49,15 +49,12 @@ public sealed class ByteBuffer
     }
 
     public static implicit operator byte[](ByteBuffer b) => b.ToArray();
-
-    public string AsString() => System.Text.Encoding.UTF8.GetString(Data, 0, Length);
 }
 
 /// <summary>A growable stream whose contents can be taken as a ByteBuffer.</summary>
 public sealed class ByteBufferStream : MemoryStream
 {
     public ByteBufferStream() { }
-    public ByteBufferStream(ByteBuffer bb) : base(bb.Data, 0, bb.Length, false) { }
 
     /// <summary>What was written, as a ByteBuffer.</summary>
     public ByteBuffer Buffer => ByteBuffer.Get(GetBuffer(), 0, (int)Length);

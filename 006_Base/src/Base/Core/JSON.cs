@@ -30,7 +30,6 @@ public class JList : List<object>
     public JList() { }
     public JList(IEnumerable<object> items) : base(items) { }
 
-    public string ToOneLine() => JSON.JsonEncode(this);
     public override string ToString() => JSON.JsonEncode(this, true);
 }
 

@@ -71,9 +71,7 @@ public static class Log
     public static void WriteInfo(string s, params object[] args) => WriteInfo(string.Format(s, args));
     public static void WriteWarning(string s, params object[] args) => WriteWarning(string.Format(s, args));
     public static void WriteError(string s, params object[] args) => WriteError(string.Format(s, args));
-    public static void WriteCritical(string s, params object[] args) => WriteCritical(string.Format(s, args));
 
     public static void WriteException(string s, Exception e) => WriteError(s + ": " + e);
-    public static void WriteException(Exception e) => WriteError(e.ToString());
     public static void Flush() => _writer.Flush();
 }

@@ -1,4 +1,3 @@
-using LogLevel = Base.LogLevel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

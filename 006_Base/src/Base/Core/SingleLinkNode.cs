@@ -1,0 +1,7 @@
+namespace Base;
+
+public class SingleLinkNode<T>
+{
+    public SingleLinkNode<T> Next;
+    public T Item;
+}

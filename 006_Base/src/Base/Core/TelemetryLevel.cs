@@ -1,0 +1,3 @@
+namespace Base;
+
+public enum TelemetryLevel { Debug, Info, Warning, Error, Critical }
