@@ -193,7 +193,11 @@ public sealed class Database : IDisposable, IEnumerable<KeyValuePair<byte[], Byt
     static bool Before(byte[] key, byte[] end) => key.AsSpan().SequenceCompareTo(end) < 0;
 
     public IEnumerable<KeyValuePair<byte[], ByteBuffer>> LoadPrefixedBy(byte[] prefix, int strip) => Scan(prefix, k => HasPrefix(k, prefix), strip);
-    public IEnumerable<KeyValuePair<byte[], ByteBuffer>> LoadFrom(byte[] from, int strip) => Scan(from, k => HasPrefix(k, from.AsSpan(0, strip).ToArray()), strip);
+    public IEnumerable<KeyValuePair<byte[], ByteBuffer>> LoadFrom(byte[] from, int strip)
+    {
+        var prefix = from.AsSpan(0, strip).ToArray();
+        return Scan(from, k => HasPrefix(k, prefix), strip);
+    }
     public IEnumerable<KeyValuePair<byte[], ByteBuffer>> LoadInRange(byte[] start, byte[] end, int strip) => Scan(start, k => Before(k, end), strip);
     public IEnumerable<byte[]> KeysPrefixedWith(byte[] prefix, int strip) => LoadPrefixedBy(prefix, strip).Select(x => x.Key);
     public IEnumerable<byte[]> KeysInRange(byte[] start, byte[] end, int strip) => LoadInRange(start, end, strip).Select(x => x.Key);
