@@ -1656,6 +1656,8 @@ namespace MusicDb
     
     public void Clear()
     {
+      _dynamicmessage = null;
+      _setFlag0 = 0;
       _AlbumId = default(Sooid);
       _Timestamp = null;
       _ClearBaseMetadataAlbumId = null;
