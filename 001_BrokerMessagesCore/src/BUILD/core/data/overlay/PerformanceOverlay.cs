@@ -177,6 +177,7 @@ namespace MusicDb
         public void Clear()
         {
             _PerformanceId = default(Sooid);
+            _setFlag0 = 0u;
             _Timestamp = null;
             _WorkId = null;
             _ClearBaseIsPick = null;
