@@ -274,6 +274,7 @@ namespace MusicDb
 
         public void Clear()
         {
+            _setFlag0 = 0u;
             _TagId = default(Sooid);
             _BrokerId = null;
             _ProfileId = null;
