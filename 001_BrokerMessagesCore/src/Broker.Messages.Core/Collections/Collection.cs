@@ -371,6 +371,8 @@ public class Collection : IMessage, System.ICloneable
       this._Description = null;
       this._Items.Clear();
       this._WasMigrated = new bool?();
+      this._setFlag0 = 0;
+      this._dynamicmessage = null;
    }
 
    Messaging.DynamicMessage _dynamicmessage;
