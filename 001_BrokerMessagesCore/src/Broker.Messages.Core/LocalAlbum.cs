@@ -421,6 +421,8 @@ namespace MusicDb
         /// </summary>
         public void Clear()
         {
+            _setFlag0 = 0;
+            _dynamicmessage = null;
             _AlbumId = default(Sooid);
             _Timestamp = default(long?);
             _LocalMetadata = default(LocalAlbumMetadata);
