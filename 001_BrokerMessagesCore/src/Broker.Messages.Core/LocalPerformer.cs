@@ -249,6 +249,8 @@ namespace MusicDb
         /// </summary>
         public void Clear()
         {
+            _setFlag0 = 0;
+            _dynamicmessage = null;
             _PerformerId = default(Sooid);
             _Timestamp = default(long?);
             _LocalMetadata = default(LocalPerformerMetadata);
