@@ -325,10 +325,10 @@ namespace Eldelin.Msg.Rhapsody
     {
       AccountProperties copy = new AccountProperties
       {
-         Login = (Login)Login.Clone(),
+         Login = _Login != null ? (Login)Login.Clone() : default,
          AccountType = AccountType,
          AccountTypeString = AccountTypeString,
-         DateCreated = (Eldelin.Msg.Common.DateTime)DateCreated.Clone(),
+         DateCreated = _DateCreated != null ? (Eldelin.Msg.Common.DateTime)DateCreated.Clone() : default,
          FreePlaysAllowed = FreePlaysAllowed,
          FreePlaysRemaining = FreePlaysRemaining,
          TrialRemainingMilliseconds = TrialRemainingMilliseconds,
@@ -471,6 +471,8 @@ namespace Eldelin.Msg.Rhapsody
       _Rhapsody25MonthReset = null;
       _Zip = null;
       _CustomerSupportId = null;
+      _setFlag0 = 0;
+      _dynamicmessage = null;
     }
 
 
