@@ -174,6 +174,7 @@ namespace Eldelin.Msg.Rhapsody
     {
       _Name = null;
       _ChannelId = default;
+      _setFlag0 = 0;
       _Type = null;
     }
 
