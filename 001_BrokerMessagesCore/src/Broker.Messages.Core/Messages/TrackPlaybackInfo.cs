@@ -158,7 +158,7 @@ namespace Eldelin.Msg.Rhapsody
          Bitrate = Bitrate,
          Format = Format,
          RadVersion = RadVersion,
-         Track = (Track)Track.Clone(),
+         Track = Track == null ? null : (Track)Track.Clone(),
 
       };
 
