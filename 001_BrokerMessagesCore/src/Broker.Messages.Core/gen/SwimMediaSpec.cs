@@ -444,6 +444,7 @@ namespace TransportDb {
       _UseLocalGenres = default(bool?);
       _UseMetadataGenres = default(bool?);
       _IncludeHidden = default(bool?);
+      _setFlag0 = 0;
     }
 
     internal class Singleton {
