@@ -145,13 +145,13 @@ namespace Eldelin.Msg.Rhapsody
         public Object Clone()
         {
             TrackFull newobj = new TrackFull();
-            newobj.Basic = (Track)Basic.Clone();
+            newobj.Basic = Basic == null ? null : (Track)Basic.Clone();
             newobj.GenreId = GenreId;
-            newobj.AlbumMetadata = (Album)AlbumMetadata.Clone();
+            newobj.AlbumMetadata = AlbumMetadata == null ? null : (Album)AlbumMetadata.Clone();
             foreach (String x in _Blurbs) {
                 newobj.Blurbs.Add(x);
             }
-            newobj.ArtistMetadata = (Artist)ArtistMetadata.Clone();
+            newobj.ArtistMetadata = ArtistMetadata == null ? null : (Artist)ArtistMetadata.Clone();
             if (_dynamicmessage != null) {
                 newobj._dynamicmessage = (Messaging.DynamicMessage)_dynamicmessage.Clone();
             }
