@@ -1241,6 +1241,8 @@ namespace MusicDb
       public void Clear()
       {
          _PerformerId = default(System.Sooid);
+         _setFlag0 = 0;
+         _dynamicmessage = null;
          _Timestamp = null;
          _PerformerMapping = null;
          _IsComposerInteresting = null;
