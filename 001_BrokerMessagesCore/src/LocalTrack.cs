@@ -666,7 +666,10 @@ public class LocalTrack : IMessage, ICloneable
     other.MetadataLookupStatusTimestamp = MetadataLookupStatusTimestamp;
     other.MetadataUpdateTimestamp = MetadataUpdateTimestamp;
     other.IsCorrupt = IsCorrupt;
-    other.ImportDate = (Eldelin.Msg.Common.DateTime)this.ImportDate.Clone();
+    if (_ImportDate != null)
+    {
+      other.ImportDate = (Eldelin.Msg.Common.DateTime)this.ImportDate.Clone();
+    }
     other.LengthMs = LengthMs;
     other.AlbumServiceId = AlbumServiceId;
     other.ServiceId = ServiceId;
@@ -1029,6 +1032,7 @@ public class LocalTrack : IMessage, ICloneable
 
   public void Clear()
   {
+    _setFlag0 = 0;
     _TrackId = default(Sooid);
     _Timestamp = default(long?);
     _InternalCreateTimestamp = default(long?);
