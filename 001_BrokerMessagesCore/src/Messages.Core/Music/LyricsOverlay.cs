@@ -106,6 +106,8 @@ if((this._setFlag0 & 0x1u) == 0u) throw new System.FormatException(string.Format
 }
 
 public void Clear() {
+this._dynamicmessage = null;
+this._setFlag0 = 0u;
 this._LyricsId = new System.Sooid();
 this._Timestamp = (global::System.Nullable<long>)null;
 this._Text = null;
