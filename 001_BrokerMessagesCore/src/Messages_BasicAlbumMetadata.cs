@@ -241,6 +241,7 @@ public class BasicAlbumMetadata : IMessage, ICloneable
         _Title= null;
         _Date= null;
         _Type= BasicAlbumType.Main;
+        _dynamicmessage = null;
     }
 }
 #pragma warning restore 219 // Revert disable of unused variables
