@@ -115,9 +115,9 @@ namespace Eldelin.Msg.Rhapsody
     {
       Library copy = new Library
       {
-         Tracks = (TrackList)Tracks.Clone(),
-         Channels = (ChannelList)Channels.Clone(),
-         Playlists = (PlaylistList)Playlists.Clone(),
+         Tracks = Tracks == null ? null : (TrackList)Tracks.Clone(),
+         Channels = Channels == null ? null : (ChannelList)Channels.Clone(),
+         Playlists = Playlists == null ? null : (PlaylistList)Playlists.Clone(),
 
       };
 
