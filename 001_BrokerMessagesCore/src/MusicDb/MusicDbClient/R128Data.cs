@@ -229,6 +229,8 @@ namespace MusicDb
             _LoudnessRange = 0D;
             _TruePeak.Clear();
             _SamplePeak.Clear();
+            _setFlag0 = 0U;
+            _dynamicmessage = null;
         }
 
         internal class Singleton
