@@ -148,6 +148,8 @@ namespace MusicQuery {
 			public void Clear()
 			{
 				_Version = 0;
+				_setFlag0 = 0;
+				_dynamicmessage = null;
 				_UiLanguage = null;
 				_Ordering = null;
 				_Direction = null;
@@ -426,6 +428,8 @@ namespace MusicQuery {
 			public void Clear()
 			{
 				_Version = 0;
+				_setFlag0 = 0;
+				_dynamicmessage = null;
 				_UiLanguage = null;
 				_LanguagePreferences.Clear();
 				_Ordering = null;
