@@ -289,7 +289,7 @@ namespace RadioDb {
 				LocalChannelData clone = new LocalChannelData();
 				clone.ChannelId = ChannelId;
 				clone.Name = Name;
-				clone.ImportDate = (Eldelin.Msg.Common.DateTime)ImportDate.Clone();
+				clone.ImportDate = ImportDate == null ? null : (Eldelin.Msg.Common.DateTime)ImportDate.Clone();
 				clone.Timestamp = Timestamp;
 				clone.Description = Description;
 				clone.ImageId = ImageId;
