@@ -243,6 +243,7 @@ _DisplayName = null;
 _ReleaseYear = default;
 _ArtistName = null;
 _AlbumType = AlbumType.MainRelease;
+_setFlag0 = 0;
 }
 
 } /* class Album */
