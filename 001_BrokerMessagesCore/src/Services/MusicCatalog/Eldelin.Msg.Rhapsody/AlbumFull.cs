@@ -84,7 +84,9 @@ break;
 
 public object Clone() {
 AlbumFull newObject = new AlbumFull();
+if (Basic != null) {
 newObject.Basic = (Album)Basic.Clone();
+}
 newObject.Copyright = Copyright;
 IEnumerator enum0 = _Tracks.GetEnumerator();
 while(enum0.MoveNext()) {
