@@ -70,7 +70,9 @@ break;
 
 public object Clone() {
 PlaylistFull newObject = new PlaylistFull();
-newObject.Basic = (Playlist)Basic.Clone();
+if (_Basic != null) {
+newObject.Basic = (Playlist)_Basic.Clone();
+}
 IEnumerator enum0 = _Tracks.GetEnumerator();
 while(enum0.MoveNext()) {
 newObject.Tracks.Add((Track)((Track)enum0.Current).Clone());
