@@ -270,6 +270,8 @@ public class BasicTrackMetadata : IMessage, ICloneable
         _MediaNumber= 0;
         _IsPlayable= null;
         _Popularity= null;
+        _setFlag0 = 0;
+        _dynamicmessage = null;
     }
 }
 #pragma warning restore 219 // Revert disable of unused variables
