@@ -364,7 +364,9 @@ public class ZalsabexDnsProvider : Base.EasyHttp.IDnsProvider
             }
             else
             {
-                return Base.EasyHttp.DnsResult.Failure;
+                // the first lookup to finish did not succeed; wait for the other one.
+                var other = dotnettask.IsCompleted ? publictask : dotnettask;
+                return await other;
             }
         }
         catch (Exception ex)
