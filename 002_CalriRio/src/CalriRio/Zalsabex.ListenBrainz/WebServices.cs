@@ -36,10 +36,10 @@ namespace Zalsabex.ListenBrainz
             System.Threading.ThreadPool.QueueUserWorkItem(async (object d) =>
             {
                 Log.WriteDebug("ListenBrainz ValidateToken: starting async work");
+                var origToken = this.UserToken;
                 try
                 {
                     // Temporarily set token for this auth request
-                    var origToken = this.UserToken;
                     this.UserToken = token;
 
                     Log.WriteDebug("ListenBrainz ValidateToken: about to query API");
@@ -91,7 +91,7 @@ namespace Zalsabex.ListenBrainz
                 catch (Exception ex)
                 {
                     Log.WriteException("Exception validating ListenBrainz token", ex);
-                    this.UserToken = null;
+                    this.UserToken = origToken;
                     cx.Post(() => cb(Status.UnexpectedError));
                 }
             });
