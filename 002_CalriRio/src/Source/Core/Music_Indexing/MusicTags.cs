@@ -395,13 +395,13 @@ namespace Zalsabex
             if (KKBoxAlbumId != null)        ret.Replace("KKBOXALBUMID", KKBoxAlbumId.Value.StringData);
             if (KKBoxTrackId != null)        ret.Replace("KKBOXTRACKID", KKBoxTrackId.Value.StringData);
             if (OriginalPath != null)        ret.Replace("ORIGINALPATH",OriginalPath);
-            if (IsSingle != null)            ret.Replace("ISSINGLE", "1");
+            if (IsSingle != null)            ret.Replace("ISSINGLE", IsSingle.Value ? "1" : "0");
             if (IsLive != null)              ret.Replace("LIVE", IsLive.Value ? "1" : "0");
             if (IsBootleg != null)           ret.Replace("BOOTLEG", IsBootleg.Value ? "1" : "0");
-            if (IsCompilation != null)       ret.Replace("ISCOMPILATION", "1");
-            if (IsExtendedPlay != null)      ret.Replace("ISEXTENDEDPLAY", "1");
-            if (IsSoundtrack != null)        ret.Replace("ISSOUNDTRACK", "1");
-            if (IsPrimaryVersion != null)    ret.Replace("ISPRIMARYVERSION", "1");
+            if (IsCompilation != null)       ret.Replace("ISCOMPILATION", IsCompilation.Value ? "1" : "0");
+            if (IsExtendedPlay != null)      ret.Replace("ISEXTENDEDPLAY", IsExtendedPlay.Value ? "1" : "0");
+            if (IsSoundtrack != null)        ret.Replace("ISSOUNDTRACK", IsSoundtrack.Value ? "1" : "0");
+            if (IsPrimaryVersion != null)    ret.Replace("PRIMARYVERSION", IsPrimaryVersion.Value ? "1" : "0");
             if (ImageFileKeys.Count > 0)     ret.Replace("IMAGEFILEKEYS", string.Join("|", ImageFileKeys.Select(x => x.Encode()).ToArray()));
             if (ImageUrls.Count > 0)         ret.Replace("IMAGEURLS", string.Join("|", ImageUrls));
             if (FormatDetectVersion != null) ret.Replace("FORMATDETECTVERSION",FormatDetectVersion.ToString());
@@ -469,13 +469,13 @@ namespace Zalsabex
             try
             {
                 if (ReleaseDate.HasValue)
-                    ret.Replace("RELEASEDATE", ReleaseDate.ToDateTime().ToShortDateString());
+                    ret.Replace("RELEASEDATE", ReleaseDate.ToDateTime().ToString("d", CultureInfo.InvariantCulture));
             }
             catch (System.ArgumentException ) {}
             try
             {
                 if (OriginalReleaseDate.HasValue)
-                    ret.Replace("ORIGINALRELEASEDATE", OriginalReleaseDate.ToDateTime().ToShortDateString());
+                    ret.Replace("ORIGINALRELEASEDATE", OriginalReleaseDate.ToDateTime().ToString("d", CultureInfo.InvariantCulture));
             }
             catch (System.ArgumentException ) {}
             if (ProductCode != null)
