@@ -29,6 +29,11 @@ namespace Zalsabex
         {
             lock (_lock) {
                 Log.WriteWarning("[httpcache] clearing cache due to corruption");
+                if (_db != null) {
+                    Database db = _db;
+                    _db = null;
+                    db.Dispose();
+                }
                 try {
                     Directory.Delete(_dbpath, true);
                 }
