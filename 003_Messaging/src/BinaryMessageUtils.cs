@@ -10,7 +10,6 @@ namespace Messaging
 		public static readonly byte[] EmptyBytes = Array.Empty<byte>();
 
 		private static readonly Encoding __utf8 = Encoding.UTF8;
-		private static byte[] __guidbuf = new byte[16];
 
 		#region int
 
@@ -544,9 +543,10 @@ namespace Messaging
 
 		public static Guid		ReadGuid(byte[] r, ref int pos)
 		{
-			Array.Copy(r, pos, __guidbuf, 0, 16);
+			var b = new byte[16];
+			Array.Copy(r, pos, b, 0, 16);
 			pos += 16;
-			return new Guid(__guidbuf);
+			return new Guid(b);
 		}
 
 		public static void		WriteOptionalString(string p, Stream ms)
