@@ -167,6 +167,7 @@ namespace Messaging
 			PELRAVIAMessageEncoder enc = new PELRAVIAMessageEncoder(fdw);
 			m.Validate();
 			enc.EncodeRequest(m, requestId);
+			fdw.WriteEndElementList();
 			return m_OutStream.ToArray();
 		}
 		public static byte[] EncodeBinaryResponse(IMessage m, bool isFinal, int requestId)
@@ -176,6 +177,7 @@ namespace Messaging
 			PELRAVIAMessageEncoder enc = new PELRAVIAMessageEncoder(fdw);
 			m.Validate();
 			enc.EncodeResponse(m, isFinal, requestId);
+			fdw.WriteEndElementList();
 			return m_OutStream.ToArray();
 		}
 
