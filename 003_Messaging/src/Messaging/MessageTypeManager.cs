@@ -24,8 +24,9 @@ namespace Messaging
 			foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				tp = asm.GetType(name);
-				if (tp != null)
+				if (tp != null && typeof(IMessage).IsAssignableFrom(tp))
 					break;
+				tp = null;
 			}
 			if (tp == null)
 			{
