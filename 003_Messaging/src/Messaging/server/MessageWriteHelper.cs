@@ -146,7 +146,7 @@ namespace Messaging
             lock (_lock)
             {
                 _stop = true;
-                if (_syncwrites)
+                if (_syncwrites == false)
                 {
                     t = _t;
                     _t = null;
