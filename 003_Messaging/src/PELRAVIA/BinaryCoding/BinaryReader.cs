@@ -217,7 +217,11 @@ namespace PELRAVIA
 			{
 				readcnt = m_stream.Read(buffer, offset, count);
 				if (readcnt == 0)
+				{
+					if (count > 0)
+						throw new EndOfStreamException("read beyond eof");
 					break; // eof reached
+				}
 				offset += readcnt;
 				count -= readcnt;
 			}
