@@ -44,9 +44,9 @@ namespace PELRAVIA
          get
          {
             if (IdentifierValue != null &&
-               StringValue == "t") return true;
+               IdentifierValue == "t") return true;
             if (IdentifierValue != null &&
-               StringValue == "f") return false;
+               IdentifierValue == "f") return false;
             throw new InvalidOperationException();
          }
       }
