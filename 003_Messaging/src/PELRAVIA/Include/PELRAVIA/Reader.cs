@@ -220,9 +220,12 @@ namespace PELRAVIA
                         is_sooid = true;
                      }
 
-                     str.Append(c);
-                     c = _Read();
-                     if (c == '\x00') yield break;
+                     if (is_hex || is_guid || is_sooid || zero)
+                     {
+                        str.Append(c);
+                        c = _Read();
+                        if (c == '\x00') yield break;
+                     }
                   }
                   else
                   {
@@ -247,6 +250,7 @@ namespace PELRAVIA
                      string converted = guid_str.ToString();
                      it.Type = _TokenType.Guid;
                      it.GuidValue = new Guid(converted);
+                     reuse = true;
                      yield return it;
                      continue;
                   }
@@ -263,6 +267,7 @@ namespace PELRAVIA
                      string converted = str.ToString();
                      it.Type = _TokenType.Int;
                      it.IntValue = int.Parse(converted.Substring(2), System.Globalization.NumberStyles.HexNumber);
+                     reuse = true;
                      yield return it;
                      continue;
                   }
@@ -420,6 +425,7 @@ namespace PELRAVIA
                         throw new ParseException("Bad number: " + str.ToString(), it.StartLine, it.StartOff);
                      }
                   }
+                  reuse = true;
                   yield return it;
                }
             }
