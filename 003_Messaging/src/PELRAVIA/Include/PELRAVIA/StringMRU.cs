@@ -59,7 +59,7 @@ namespace PELRAVIA
          while (index != -1)
          {
             string str = _values[index];
-            if (value[0] == str[0] && string.Equals(str, value))
+            if ((value.Length == 0 || str.Length == 0 || value[0] == str[0]) && string.Equals(str, value))
             {
                _MoveToFront(index);
                outindex = index;
