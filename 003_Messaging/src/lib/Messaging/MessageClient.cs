@@ -222,6 +222,10 @@ namespace Messaging
             AutoResetEvent are = new AutoResetEvent(false);
             IMessage ret = null;
             m.Validate("");
+            SynchronizationContext prevcx = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            try
+            {
             this.SendRequest(m, delegate(IMessage mp, bool isFinal)
             {
                 if(isFinal)
@@ -230,6 +234,11 @@ namespace Messaging
                     are.Set();
                 }
             });
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(prevcx);
+            }
             are.WaitOne();
             return ret;
         }
