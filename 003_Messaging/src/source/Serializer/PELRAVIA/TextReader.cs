@@ -256,7 +256,7 @@ namespace PELRAVIA
 			if (_state.DataType == DataType.ElementList ||
 				_state.DataType == DataType.Document)
 			{
-				for (int count = _states.Count + 1; ; )
+				for (int count = _states.Count; ; )
 				{
 					if (!Read())
 					{
