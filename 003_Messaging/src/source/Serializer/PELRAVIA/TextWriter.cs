@@ -285,7 +285,10 @@ namespace PELRAVIA
 
 				if (type == DataType.EndOfElementList)
 				{
-					WriteEndElementList();
+					if (!is_element_list)
+					{
+						WriteEndElementList();
+					}
 					return;
 				}
 
@@ -348,6 +351,7 @@ namespace PELRAVIA
 						break;
 
 					case DataType.Document:
+						l.MoveNext();
 						if (l.Current is int)
 						{
 							WriteBeginDocument(name, (uint)(int)l.Current);
