@@ -219,6 +219,7 @@ namespace Zalsabex
 
             var ips = IPAddresses.GetAll().Where(x => !IPAddress.IsLoopback(x)).Select(x => x.ToString());
 
+            lock (_lock) {
             foreach (var cached_device in _devices.Values) {
                 var device = Device.FromJson(cached_device.ToJson());
                 foreach (var service in device.services) {
@@ -241,6 +242,7 @@ namespace Zalsabex
                     devices.Add(device);
                 }
             }
+            }
 
             if (devices.Count > 0) {
                 var res = await _proxy.Register(new RegisterRequest { devices = devices });
@@ -252,7 +254,10 @@ namespace Zalsabex
             }
 
             var deviceids = devices.Select(x => x.deviceId).ToSet();
-            var removed_deviceids = _lastdeviceids.Where(x => !deviceids.Contains(x)).ToList();
+            List<string> removed_deviceids;
+            lock (_lock) {
+                removed_deviceids = _lastdeviceids.Where(x => !deviceids.Contains(x)).ToList();
+            }
 
             if (removed_deviceids.Count > 0) {
                 var res = await _proxy.Unregister(new UnregisterRequest { deviceIds = removed_deviceids.ToList() });
@@ -263,8 +268,10 @@ namespace Zalsabex
                 }
             }
 
-            _lastdeviceids.Clear();
-            _lastdeviceids.AddAll(deviceids);
+            lock (_lock) {
+                _lastdeviceids.Clear();
+                _lastdeviceids.AddAll(deviceids);
+            }
         }
 
         /// <summary>
@@ -413,12 +420,12 @@ namespace Zalsabex
         /// </param>
         public void ForceUpdate(bool wait = true)
         {
-            lock(_lock) {
-                if(wait) {
-                    LOCKED_Update().Wait();
-                    return;
-                }
+            if(wait) {
+                Task.Run(() => LOCKED_Update()).Wait();
+                return;
+            }
 
+            lock(_lock) {
                 LOCKED_Update().Forget();
             }
         }
