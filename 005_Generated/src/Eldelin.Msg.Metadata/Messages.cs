@@ -136,7 +136,9 @@ namespace Eldelin.Msg.Metadata {
 
     public object Clone() {
       var ret = new FileInfo();
-      ret.Tags = (Tags) this.Tags.Clone();
+      if (this.Tags != null) {
+        ret.Tags = (Tags) this.Tags.Clone();
+      }
 
       if (_dynamicmessage != null) {
         ret._dynamicmessage = (Messaging.DynamicMessage) _dynamicmessage.Clone();
