@@ -535,6 +535,8 @@ namespace Eldelin.Msg.Metadata
             this._Credits.Clear();
             this._TrackCount = default;
             this._IsComplete = default;
+            this._setFlag0 = 0;
+            this._dynamicmessage = null;
         }
 
         internal class Singleton
