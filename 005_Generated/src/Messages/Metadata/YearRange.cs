@@ -178,6 +178,8 @@ namespace Eldelin.Msg.Metadata
         {
             this._StartYear = default;
             this._EndYear = default;
+            this._setFlag0 = 0;
+            this._dynamicmessage = null;
         }
 
         internal class Singleton
