@@ -78,7 +78,9 @@ public class GenreData : IMessage, ICloneable
     }
     public Object Clone() {
         var result = new GenreData();
-        result.Genre = (Genre) Genre.Clone();
+        if (null != _Genre) {
+            result.Genre = (Genre) Genre.Clone();
+        }
         foreach (var fieldValue in _AncestorGenres) {
             result.AncestorGenres.Add((GenreLite) fieldValue.Clone());
         }
