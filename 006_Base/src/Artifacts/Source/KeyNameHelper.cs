@@ -88,7 +88,7 @@ namespace Zalsabex
 								(c >= 0x0100 && c <= 0x0105) ||
 								(c >= 0x01cd && c <= 0x01ce) ||
 								(c >= 0x01d3 && c <= 0x01e1) ||
-								(c >= 0x01fa && c <= 0x0afb) ||
+								(c >= 0x01fa && c <= 0x01fb) ||
 								(c >= 0x0200 && c <= 0x0203))
 								sb.Append('a');
 							else if (c == 0xDF)
@@ -387,8 +387,6 @@ namespace Zalsabex
 			if (name.Length == 0)
 				return "";
 
-			var nrKeysAll = name.ToLowerInvariant().Replace(" nr."," no.").Replace(" nr "," no ");
-
 			// Remove parentheses from end
 			// e.g. we can dissolve
 			//	Violin Sonata (3 versions)
@@ -418,6 +416,7 @@ namespace Zalsabex
 			if (char.IsWhiteSpace(name[0]) || char.IsWhiteSpace(name[name.Length - 1]))
 				name = name.Trim();
 
+			var nrKeysAll = name.ToLowerInvariant().Replace(" nr."," no.").Replace(" nr "," no ");
 			foreach (var origc in nrKeysAll)
 			{
 
