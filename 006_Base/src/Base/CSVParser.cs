@@ -46,7 +46,14 @@ namespace Base
 				var b = sr.Read();
 
 				if(b <= 0) 
+				{
+					if(line.Count > 0 || sb.Length > 0 || state != State.ReadAny)
+					{
+						line.Add(sb.ToString());
+						yield return line.ToArray();
+					}
 					break;
+				}
 
 				if(b == '\n') {
 					lnum++;
@@ -154,6 +161,8 @@ namespace Base
 							sb.Clear();
 							state = State.ReadAny;
 						}
+						else if(b == '\r')
+							break;
 						else
 						{
 							// Oops! We didn't really have a closing quote.
