@@ -71,7 +71,7 @@ namespace Base
 				var last = _values.First();
 
 				// tests use 01-00 as track 1
-				if (last.Item1 != 1 && last.Item2 != 1)
+				if (last.Item1 != 1 || (last.Item2 != 1 && last.Item2 != 0))
 				{
 					if (_trace)
 						Log.WriteInfo("    fail first track is not 01-01");
