@@ -71,7 +71,7 @@ public class HttpClientEasyHttp : EasyHttp
         if (p.TimeOut != null) cts.CancelAfter(p.TimeOut.Value);
         var resp = await _client.SendAsync(req, HttpCompletionOption.ResponseHeadersRead, cts.Token);
         if (p.CookieJar != null && resp.Headers.TryGetValues("Set-Cookie", out var setcookies))
-            foreach (var c in setcookies) p.CookieJar.SetCookies(new Uri(url), c);
+            foreach (var c in setcookies) p.CookieJar.SetCookies(resp.RequestMessage.RequestUri, c);
         var stream = await resp.Content.ReadAsStreamAsync();
         if (p.Trace)
             Log.WriteTrace("[easyhttp] #{0} -> {1}", id, (int)resp.StatusCode);
