@@ -8,7 +8,7 @@ public static class Restart
         var exe = Utils.ApplicationStartupExePath;
         var pid = System.Diagnostics.Process.GetCurrentProcess().Id;
         var args = string.Join(" ", CommandLine.Args.Select(a => "'" + a.Replace("'", "'\\''") + "'"));
-        var run = OperatingSystem.IsWindows() ? "\"" + exe + "\" " + string.Join(" ", CommandLine.Args)
+        var run = OperatingSystem.IsWindows() ? "\"" + exe + "\" " + string.Join(" ", CommandLine.Args.Select(QuoteWindowsArg))
                 : (Type.GetType("Mono.Runtime") != null ? "mono " : "") + "'" + exe + "' " + args;
         var script = OperatingSystem.IsWindows()
             ? $"/c \"cmd /c \"for /l %i in (0) do (tasklist /fi \"PID eq {pid}\" | find \"{pid}\" >nul || exit)\" & start \"\" {run}\""
@@ -19,5 +19,12 @@ public static class Restart
             CreateNoWindow = true,
             WorkingDirectory = Utils.ApplicationStartupPath
         });
+    }
+
+    private static string QuoteWindowsArg(string a)
+    {
+        var s = System.Text.RegularExpressions.Regex.Replace(a, @"(\\*)""", @"$1$1\""");
+        s = System.Text.RegularExpressions.Regex.Replace(s, @"(\\+)$", "$1$1");
+        return "\"" + s + "\"";
     }
 }
