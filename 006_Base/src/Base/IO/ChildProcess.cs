@@ -228,7 +228,7 @@ namespace Base
 			var dirs = new System.Collections.Generic.List<string>();
 			string? pathenv = System.Environment.GetEnvironmentVariable("PATH");
 			if (pathenv != null)
-				foreach (var dir in pathenv.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries))
+				foreach (var dir in pathenv.Split(new[] { Path.PathSeparator }, System.StringSplitOptions.RemoveEmptyEntries))
 					dirs.Add(dir);
 
 			//Resolve via PATH
