@@ -66,6 +66,7 @@ namespace Base.IO
 		{
 			if (fn == null)
 				return null;
+			fn = GetFileName(fn);
 			int i = fn.LastIndexOf('.');
 			if (i >= 0)
 			{
