@@ -45,7 +45,7 @@ public sealed class CFString : IDisposable
             return null;
         else
         {
-            long bufsize = CoreFoundation.CFStringGetLength(_nativeptr) + 1;
+            long bufsize = CoreFoundation.CFStringGetLength(_nativeptr) * 3 + 1;
             StringBuilder strbuf = new StringBuilder((int)bufsize);
             CoreFoundation.CFStringGetCString(_nativeptr, strbuf, (uint)bufsize, CoreFoundation.CFStringEncoding.kCFStringEncodingUTF8);
             return strbuf.ToString();
