@@ -40,7 +40,7 @@ namespace Base
 
 		public override int GetHashCode()
 		{
-			return HasValue ? Value.GetHashCode() : 0;
+			return HasValue && value != null ? value.GetHashCode() : 0;
 		}
 
 		public override bool Equals(object obj)
@@ -57,7 +57,7 @@ namespace Base
 
 		public override string ToString()
 		{
-			return HasValue ? Value.ToString() : null;
+			return HasValue && value != null ? value.ToString() : null;
 		}
 
 		T value;
