@@ -88,7 +88,7 @@ namespace Base
 
 			unsafe {
 				fixed (byte* buf_ptr = buf) {
-					if (_getpwuid_r(uid, out pwd, (IntPtr)buf_ptr, buflen, out pwd_len) != 0) return null;
+					if (_getpwuid_r(uid, out pwd, (IntPtr)buf_ptr, buflen, out pwd_len) != 0 || pwd_len == 0) return null;
 					CopyPasswd(cpwd, pwd);
 					return cpwd;
 				}
