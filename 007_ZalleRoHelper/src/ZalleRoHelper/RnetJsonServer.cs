@@ -48,7 +48,7 @@ namespace Eldelin
     }
 
     /// <summary>
-    /// A TCP server on a free port of this machine. Each line a client sends is one JSON object, a
+    /// A TCP server on the given port of this machine. Each line a client sends is one JSON object, a
     /// request; HandleRequest gets it on the thread that made the server, and answers through the
     /// request's context, one JSON object a line.
     /// </summary>
@@ -63,9 +63,9 @@ namespace Eldelin
 
         public int BoundPort => ((IPEndPoint)_listener.LocalEndpoint).Port;
 
-        public void Start()
+        public void Start(int port)
         {
-            _listener = new TcpListener(IPAddress.Any, 0);
+            _listener = new TcpListener(IPAddress.Any, port);
             _listener.Start();
             new Thread(_Accept) { IsBackground = true, Name = "rnetjson-accept" }.Start();
         }

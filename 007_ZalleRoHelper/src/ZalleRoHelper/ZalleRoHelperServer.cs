@@ -166,7 +166,7 @@ namespace Eldelin
                 {
                     // start up TCP server on first available port
                     _server = new RnetJsonServer();
-                    _server.Start();
+                    _server.Start(i);
                     _server.HandleRequest += OnRequest;
                     break;
                 }
