@@ -60,6 +60,7 @@ public unsafe class KeySpace : IEnumerable<KeyValuePair<byte[], ByteBuffer>>
     public bool TryGetValue(byte[] key, out string val) {
         if (TryGetValue(key, out ByteBuffer buff)) {
             val = Encoding.UTF8.GetString(buff);
+            buff.Release();
             return true;
         }
         val = null;
@@ -69,6 +70,7 @@ public unsafe class KeySpace : IEnumerable<KeyValuePair<byte[], ByteBuffer>>
     public bool TryGetValue(string key, out string val) {
         if (TryGetValue(Encoding.UTF8.GetBytes(key), out ByteBuffer buff)) {
             val = Encoding.UTF8.GetString(buff);
+            buff.Release();
             return true;
         }
         val = null;
@@ -78,6 +80,7 @@ public unsafe class KeySpace : IEnumerable<KeyValuePair<byte[], ByteBuffer>>
     public bool TryGetValue(string key, out byte[] val) {
         if (TryGetValue(Encoding.UTF8.GetBytes(key), out ByteBuffer buff)) {
             val = buff.ToArray();
+            buff.Release();
             return true;
         }
         val = null;
@@ -87,6 +90,7 @@ public unsafe class KeySpace : IEnumerable<KeyValuePair<byte[], ByteBuffer>>
     public bool TryGetValue(byte[] key, out byte[] val) {
         if (TryGetValue(key, out ByteBuffer buff)) {
             val = buff.ToArray();
+            buff.Release();
             return true;
         }
         val = null;
