@@ -202,7 +202,6 @@ public unsafe class Transaction : IDisposable
                 
             foreach (var kvp in _pending_writes) {
                 batch.Put(KeySpaceUtils.PrefixKey(_prefix, kvp.Key), kvp.Value);
-                kvp.Value.Release();
             }
                 
             _db.Write(batch);
