@@ -387,6 +387,9 @@ namespace Zalsabex.Analytics
         private void FreeEvents(List<(byte[],Event)> events)
         {
             lock (_lock) {
+                if (_dbfailed || _isdisposed) {
+                    return;
+                }
                 using (var batch = new LevelDb.WriteBatch()) {
                     foreach (var ev in events) {
                         var key = ev.Item1;
