@@ -56,6 +56,7 @@ namespace Zalsabex {
 		public static void GetUtcNowSafe(int timeout_ms, Base.ResultCallback<DateTime> cbResult) {
 			bool finished=false;
 			bool aborted=false;
+			object gate=new object();
 
 			if(_useSystemTime) {
 				//just always send system time from here if we want that in phone
@@ -64,10 +65,11 @@ namespace Zalsabex {
 			}
 			if(timeout_ms!=-1) {
 				CallingThread.Current.AddOneShotTimer(timeout_ms,()=>{
-					if(!finished) {
+					lock(gate) {
+						if(finished) return;
 						aborted=true;
-						cbResult(Base.Status.NetworkTimeout);
 					}
+					cbResult(Base.Status.NetworkTimeout);
 					},null);
 			}
 
@@ -85,7 +87,10 @@ namespace Zalsabex {
 				}
 				if (!fetching)
 					_FetchTimeFromServer(result => {
-						finished=true;
+						lock(gate) {
+							if(aborted) return;
+							finished=true;
+						}
 						if(result.IsSuccess) {
 							cx.Post(()=>{
 								cbResult(DateTime.UtcNow.AddMilliseconds(_skew));
@@ -102,6 +107,7 @@ namespace Zalsabex {
 						Thread.Sleep( 50 );
 						lock(_skewUpdateLock) {
 							gotNetworkTime=_gotNetworkTime;
+							if(!gotNetworkTime && !_fetchingTime) break;
 						}
 					}
 					finished=true;
@@ -152,6 +158,7 @@ namespace Zalsabex {
 					return;
 				}
 				_fetchingTime = true;
+				_gotNetworkTime = false;
 			}
 			try {
 				Debug.WriteTrace("[realtime] fetching time from NTP server");
@@ -215,7 +222,7 @@ namespace Zalsabex {
 						_UpdateSkew(skewTimeSpan.TotalMilliseconds);
 
 						Debug.WriteTrace("[realtime] Updated clock skew to {0} ({1}ms)", skewTimeSpan, skewTimeSpan.TotalMilliseconds);
-						_gotNetworkTime = false;
+						_gotNetworkTime = true;
 						_fetchingTime = false;
 						_lastNetworkTimeCheck = RealTime.UtcNow;
 						_updateTimer.Change(Timeout.Infinite, Timeout.Infinite);
@@ -238,7 +245,6 @@ namespace Zalsabex {
 				}
 			} finally {
 				lock(_skewUpdateLock) {
-					_gotNetworkTime = false;
 					_fetchingTime = false;
 				}
 			}
