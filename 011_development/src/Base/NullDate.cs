@@ -209,6 +209,13 @@ namespace Eldelin {
             }
         }
 
+        private static int DaysInMonth( int year, int month ) {
+            if( month == 2 && ( ( year % 4 == 0 && year % 100 != 0 ) || year % 400 == 0 ) ) {
+                return 29;
+            }
+            return NullDateTime.daysinthemonth[ month - 1 ];
+        }
+
         public void Shift( int incyear, int incmonth, int incday ) {
 
             //incrementing code
@@ -251,11 +258,11 @@ namespace Eldelin {
                     } else {
                         --nmonth;
                     }
-                    nday += NullDateTime.daysinthemonth[ nmonth - 1 ];
+                    nday += DaysInMonth( nyear, nmonth );
                 }
 
-                while( nday > NullDateTime.daysinthemonth[ nmonth - 1 ] ) {
-                    nday -= NullDateTime.daysinthemonth[ nmonth - 1 ];
+                while( nday > DaysInMonth( nyear, nmonth ) ) {
+                    nday -= DaysInMonth( nyear, nmonth );
                     if( nmonth == 12 ) {
                         nmonth = 1;
                         ++nyear;
@@ -395,7 +402,7 @@ namespace Eldelin {
                     //uh oh
                     throw new Exception( string.Format( "can't convert NullDate of {0}/{1}/{2} to DateTime", year, month, day ) );
                 }
-                day = start ? ( byte )1 : ( byte )NullDateTime.daysinthemonth[ month - 1 ];
+                day = start ? ( byte )1 : ( byte )DaysInMonth( year, month );
             } else {
                 if( month == 0 || year == 0 ) {
                     throw new Exception( string.Format( "can't convert NullDate of {0}/{1}/{2} to DateTime", year, month, day ) );
