@@ -265,6 +265,9 @@ namespace Eldelin
                             } else {
                                 HandleException(cx, web_ex, url, cb_result);
                             }
+                            if (web_ex.Response != null) {
+                                web_ex.Response.Close();
+                            }
                         } catch (Exception ex) {
                             HandleException(cx, ex, url, cb_result);
                         }
@@ -337,6 +340,7 @@ namespace Eldelin
                                     });
                                 } catch (Exception e) {
                                     HandleException(cx, e, url, cb_result);
+                                    (e as WebException)?.Response?.Close();
                                 }
                             }, null);
                         } catch (Exception ex) {
@@ -469,6 +473,7 @@ namespace Eldelin
                         catch (Exception ex)
                         {
                             HandleException(cx, ex, url, cb_result);
+                            (ex as WebException)?.Response?.Close();
                         }
                     }, null);
                 }
@@ -529,6 +534,12 @@ namespace Eldelin
 
             foreach (var kvp in query.Split('&')) {
                 int eq_pos = kvp.IndexOf("=",StringComparison.Ordinal);
+                if (eq_pos < 0) {
+                    if (kvp.Length != 0) {
+                        result[kvp] = "";
+                    }
+                    continue;
+                }
                 result[kvp.Substring(0, eq_pos)] = kvp.Substring(eq_pos + 1);
             }
 
