@@ -46,6 +46,9 @@ namespace Eldelin
                 if (list.Count == 0) {
                     return "<empty list>";
                 }
+                if (!visited.Add(o)) {
+                    return string.Format("<circular {0}>", o.GetType().Name);
+                }
                 var sb = new StringBuilder();
                 sb.Append(type + " {\n");
                 int i = 0;
@@ -55,6 +58,7 @@ namespace Eldelin
                     ++i;
                 }
                 sb.Append('}');
+                visited.Remove(o);
                 return sb.ToString();
             }
 
