@@ -30,6 +30,7 @@ namespace Zalsabex.Moo {
 
 			var seg = new ArraySegment<byte>(ms.GetBuffer(), 0, (int)ms.Length);
 			await _sock.SendAsync(seg, WebSocketMessageType.Binary, true, _cts.Token);
+			lock (_lock) { _last_active = DateTime.UtcNow; }
 		}
 
 		public async Task<MooMessage> ReceiveMessageAsync()
@@ -44,6 +45,7 @@ namespace Zalsabex.Moo {
 
 			do {
 				result = await _sock.ReceiveAsync(seg, _cts.Token);
+				lock (_lock) { _last_active = DateTime.UtcNow; }
 
 				if (result.CloseStatus != null) {
 					_isclosed = true;
