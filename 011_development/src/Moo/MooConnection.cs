@@ -78,7 +78,9 @@ namespace Zalsabex.Moo {
 					switch (m.Verb) {
 					case "REQUEST":
 						var cx = new RequestContext(this, m.RequestId);
-						_cxs.Add(cx);
+						lock (_lock) {
+							_cxs.Add(cx);
+						}
 						OnRequestReceived(cx, m);
 						break;
 					case "CONTINUE":
