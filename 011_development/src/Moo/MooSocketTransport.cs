@@ -10,6 +10,8 @@ namespace Zalsabex.Moo
 		public MooSocketTransport(Socket socket, int? max_message_size = null)
 		{
 			this._socket = socket;
+			if (max_message_size.HasValue)
+				MaxMessageSize = max_message_size.Value;
 		}
 
 		public int ReadBufferSize { get { return _readbuf == null ? DEFAULT_READBUF_SIZE : _readbuf.Length; } set { _readbuf = new byte [value]; } }
