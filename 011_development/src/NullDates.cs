@@ -39,6 +39,13 @@ public class NullDateTime {
             return new NullDateTime { _year = _year, _month = _month, _day = _day, _hour = _hour, _minute = _minute, _second = _second };
         }
 
+        private static int DaysIn(int yyyy, int mm) {
+            if (mm == 2 && ((yyyy % 4 == 0 && yyyy % 100 != 0) || yyyy % 400 == 0)) {
+                return 29;
+            }
+            return daysinthemonth[mm-1];
+        }
+
         // To increment year alone, call Shift(x,0,0,0,0,0).
 
         public void // NOTE: incmonth and incday are unboundedly positive or negative
@@ -118,11 +125,11 @@ public class NullDateTime {
                         mm--;
                     }
 
-                    dd += daysinthemonth[mm-1];
+                    dd += DaysIn(yyyy, mm);
                }
 
-               while (dd > daysinthemonth[mm-1]) {
-                   dd -= daysinthemonth[mm-1];
+               while (dd > DaysIn(yyyy, mm)) {
+                   dd -= DaysIn(yyyy, mm);
 
                    if (mm == 12) {
                        mm = 1;
@@ -465,7 +472,7 @@ public class NullDateTime {
                                 throw new Exception(string.Format("can't convert NullDate of {0}/{1}/{2} to DateTime", yyyy, mm, dd));
                             }
 
-                            dd = start ? (byte)1 : (byte)NullDateTime.daysinthemonth[mm-1];
+                            dd = start ? (byte)1 : (byte)NullDateTime.DaysIn(yyyy, mm);
                         } else if (yyyy == 0 || mm == 0) {
                             throw new Exception(string.Format("can't convert NullDateTime of {0}/{1}/{2} {3}:{4}:{5} to DateTime", yyyy, mm, dd, hh, nn, ss));
                         }
