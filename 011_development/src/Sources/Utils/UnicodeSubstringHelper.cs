@@ -24,14 +24,15 @@ namespace Eldelin {
             if (innerstring.Length == 0) return true;
             for (int j = 0; j < outerstring.Length; j++) {
                 bool foundmatch = true;
+                int offset = 0;
                 for (int i = 0; i < innerstring.Length; i++) {
-                    if (i + j >= outerstring.Length) {
+                    if (i + j + offset >= outerstring.Length) {
                         foundmatch = false;
                         break;
                     }
                     char innerchar = innerstring[i];
                     char peekinner = i == innerstring.Length - 1 ? '\0' : innerstring[i + 1];
-                    int outerindex = i + j;
+                    int outerindex = i + j + offset;
                     char outerchar = _char_ToLower(outerstring[outerindex]);
                     if (outerchar < 128) {
                         if (outerchar == innerchar) {
@@ -40,8 +41,10 @@ namespace Eldelin {
                         foundmatch = false;
                         break;
                     }
-                    if (outerchar >= 0x300 && outerchar < 0x400) {
+                    if (outerchar >= 0x300 && outerchar < 0x370) {
                         //Combining accents, strip them and continue.
+                        offset++;
+                        i--;
                         continue;
                     }
                     switch (innerchar) {
@@ -53,6 +56,7 @@ namespace Eldelin {
                                 case 'ǽ':
                                     if (peekinner == 'e') {
                                         i++;
+                                        offset--;
                                         continue;
                                     }
                                     foundmatch = false;
@@ -63,7 +67,7 @@ namespace Eldelin {
                                         && !(outerchar >= 256 && outerchar <= 261)
                                         && !(outerchar >= 461 && outerchar <= 462)
                                         && !(outerchar >= 467 && outerchar <= 481)
-                                        && !(outerchar >= 506 && outerchar <= 2811)
+                                        && !(outerchar >= 506 && outerchar <= 507)
                                         && !(outerchar >= 512 && outerchar <= 515)) {
                                         foundmatch = false;
                                     }
@@ -122,6 +126,7 @@ namespace Eldelin {
 							if (outerchar == 306 || outerchar == 307) {
 								if (peekinner == 'j') {
 									i++;
+									offset--;
 									continue;
 								}
 								foundmatch = false;
@@ -158,10 +163,11 @@ namespace Eldelin {
                             if (outerchar == 181) {
                                 if (peekinner == 'u') {
                                     i++;
+                                    offset--;
                                     continue;
                                 }
-                                foundmatch = false;
                             }
+                            foundmatch = false;
                             break;
 
                         case 'n':
@@ -181,6 +187,7 @@ namespace Eldelin {
 							if (outerchar == 338 || outerchar == 339) {
 								if (peekinner == 'e') {
 									i++;
+									offset--;
 									continue;
 								}
 								foundmatch = false;
@@ -209,6 +216,7 @@ namespace Eldelin {
                         case 's':
                             if (outerchar == 223 && peekinner == 's') {
                                 i++;
+                                offset--;
                                 continue;
                             }
                             if (!(outerchar >= 346 && outerchar <= 353) && !(outerchar == 223)) {
@@ -259,6 +267,12 @@ namespace Eldelin {
 
                         case '!':
                             if (!(outerchar == 161)) {
+                                foundmatch = false;
+                            }
+                            break;
+
+                        default:
+                            if (char.ToLower(outerchar) != innerchar) {
                                 foundmatch = false;
                             }
                             break;
