@@ -28,7 +28,7 @@ namespace Eldelin
             int l = ReadInteger(s);
             CheckCount(l, 1, s);
             byte[] arr = new byte[l];
-            s.Read(arr, 0, l);
+            FillBuffer(s, arr, l);
             return new Sooid(arr);
         }
 
@@ -59,6 +59,18 @@ namespace Eldelin
         {
             if (count > 0 && s.CanSeek && (long)count * itemSize > s.Length - s.Position)
                 throw new EndOfStreamException();
+        }
+
+        private static void FillBuffer(Stream s, byte[] buf, int count)
+        {
+            int off = 0;
+            while (off < count)
+            {
+                int r = s.Read(buf, off, count - off);
+                if (r <= 0)
+                    throw new EndOfStreamException();
+                off += r;
+            }
         }
 
         public static string ReadASCIIString(byte[] arr, ref int pos)
@@ -97,7 +109,7 @@ namespace Eldelin
 
             CheckCount(len, 1, s);
             byte[] arr = new byte[len];
-            s.Read(arr, 0, len);
+            FillBuffer(s, arr, len);
             return __utf8.GetString(arr);
         }
 
@@ -403,7 +415,7 @@ namespace Eldelin
                 return null;
             CheckCount(l, 1, s);
             var data = new byte[l];
-            s.Read(data, 0, l);
+            FillBuffer(s, data, l);
             return new Sooid(data);
         }
 
@@ -936,7 +948,7 @@ namespace Eldelin
                 return null;
             CheckCount(n, 1, s);
             var retn = ByteBuffer.Get(n);
-            s.Read(retn.Data, 0, n);
+            FillBuffer(s, retn.Data, n);
             return retn;
         }
 
@@ -947,7 +959,7 @@ namespace Eldelin
                 return null;
             CheckCount(n, 1, s);
             var retn = new Byte[n];
-            s.Read(retn, 0, n);
+            FillBuffer(s, retn, n);
             return retn;
         }
 
@@ -964,7 +976,6 @@ namespace Eldelin
             pos += n;
         }
 
-        static byte[] __guidbuf = new byte[16];
         public static void WriteOptionalGuid(Guid? guid, Stream ms)
         {
             if (guid == null)
@@ -999,15 +1010,17 @@ namespace Eldelin
 
         public static Guid ReadGuid(byte[] r, ref int pos)
         {
-            Array.Copy(r, pos, __guidbuf, 0, 16);
+            var buf = new byte[16];
+            Array.Copy(r, pos, buf, 0, 16);
             pos += 16;
-            return new Guid(__guidbuf);
+            return new Guid(buf);
         }
 
         public static Guid ReadGuid(Stream s)
         {
-            s.Read(__guidbuf, 0, 16);
-            return new Guid(__guidbuf);
+            var buf = new byte[16];
+            FillBuffer(s, buf, 16);
+            return new Guid(buf);
         }
 
         public static void WriteGuidList(IList<Guid> list, Stream ms)
@@ -1076,7 +1089,7 @@ namespace Eldelin
         public static DateTime ReadUIntDateTime(byte[] arr, ref int pos)
         {
             long t = ReadUInteger(arr, ref pos);
-            return DateTimeOffset.FromUnixTimeSeconds(t).DateTime;
+            return DateTimeOffset.FromUnixTimeSeconds(t).UtcDateTime;
         }
 
         public static void WriteUIntDateTime(DateTime dt, Stream s)
