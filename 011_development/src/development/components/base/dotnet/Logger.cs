@@ -67,7 +67,7 @@ namespace Eldelin
 
         public Logger WithBit(string bit)
         {
-            var b = new Logger(_prefix, _bits.Concat(new[] { Eldelin.Bits.Get(bit) }).ToArray(), _debugflag);
+            var b = new Logger(_prefix, (_bits ?? new Bit[0]).Concat(new[] { Eldelin.Bits.Get(bit) }).ToArray(), _debugflag);
             b.Message += (ll, msg, e) => { OnMessage(ll, msg, e); };
             return b;
         }
