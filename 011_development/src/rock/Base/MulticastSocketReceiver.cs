@@ -195,7 +195,7 @@ public class MulticastSocketReceiver : MulticastSocketHelper
 						}
 						finally
 						{
-                                   if (_bit_queue_read_loop_to_new_thread.GetBool(false))
+                                   if (_bit_queue_read_loop_to_new_thread.GetBool(false) || ar.CompletedSynchronously)
                                    {
                                         Log.WriteDebug("queueing readloop to new thread");
 							ThreadPool.QueueUserWorkItem((_) => _ReadLoop(na, sock, buf, seq));
