@@ -28,7 +28,7 @@ public class Version : IComparable<Version>
 
 	public string Serialize(char sep = '\n')
 	{
-		return MachineValue +
+		return MachineValue.ToString() +
 			   sep + 
 			   DisplayValue + 
 			   sep + 
