@@ -3144,6 +3144,8 @@ namespace MusicQuery {
       _RequireIsCorrupt = default(bool?);
       _ExcludeIsCorrupt = default(bool?);
       _RequireHidden = default(bool?);
+      _setFlag0 = 0;
+      _dynamicmessage = null;
     }
 
     internal class Singleton {

@@ -119,6 +119,7 @@ namespace Eldelin.Msg.Metadata {
       _SystemName = null;
       _Number = null;
       _IsPartial = null;
+      _dynamicmessage = null;
     }
     internal class Singleton {
       private Singleton() { }
@@ -616,6 +617,7 @@ namespace Eldelin.Msg.Metadata {
       _SampleAlbumCoverIds.Clear();
       _Popularity = null;
       _Weight = null;
+      _dynamicmessage = null;
     }
     internal class Singleton {
       private Singleton() { }

@@ -233,6 +233,8 @@ namespace Eldelin.Msg.Rhapsody
             _AlbumMetadata = null;
             _Blurbs.Clear();
             _ArtistMetadata = null;
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
         // Singleton support
@@ -413,6 +415,7 @@ namespace Eldelin.Msg.Rhapsody
             _Albums = null;
             _Tracks = null;
             _Artists = null;
+            _dynamicmessage = null;
         }
 
         // Singleton support
@@ -577,6 +580,7 @@ namespace Eldelin.Msg.Rhapsody
             _Copyright = null;
             _Title = null;
             _Url = null;
+            _dynamicmessage = null;
         }
 
         // Singleton support
@@ -701,6 +705,7 @@ namespace Eldelin.Msg.Rhapsody
         public void Clear()
         {
             _Images.Clear();
+            _dynamicmessage = null;
         }
 
         // Singleton support
@@ -846,6 +851,8 @@ namespace Eldelin.Msg.Rhapsody
         {
             _AlbumId = default(Sooid);
             _Images = null;
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
         // Singleton support
@@ -991,6 +998,8 @@ namespace Eldelin.Msg.Rhapsody
         {
             _ArtistId = default(Sooid);
             _Images = null;
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
         // Singleton support
@@ -1115,6 +1124,7 @@ namespace Eldelin.Msg.Rhapsody
         public void Clear()
         {
             _Albums.Clear();
+            _dynamicmessage = null;
         }
 
         // Singleton support
@@ -1239,6 +1249,7 @@ namespace Eldelin.Msg.Rhapsody
         public void Clear()
         {
             _Artists.Clear();
+            _dynamicmessage = null;
         }
 
         // Singleton support
@@ -1405,6 +1416,8 @@ namespace Eldelin.Msg.Rhapsody
             _Name = null;
             _ChannelId = default(Sooid);
             _Type = null;
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
         // Singleton support

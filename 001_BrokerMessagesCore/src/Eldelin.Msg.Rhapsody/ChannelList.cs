@@ -98,6 +98,7 @@ namespace Eldelin.Msg.Rhapsody
 		{
 			// Array field: Channels
 			_Channels.Clear();
+			_dynamicmessage = null;
 		}
 	}
 }

@@ -135,6 +135,7 @@ namespace Eldelin.Msg.Rhapsody
 			Title = null;
 			// Object: Images
 			Images = null;
+			_dynamicmessage = null;
 		}
 	}
 }

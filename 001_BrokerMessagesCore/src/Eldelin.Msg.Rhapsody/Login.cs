@@ -124,6 +124,7 @@ namespace Eldelin.Msg.Rhapsody
 			Password = null;
 			// Simple nullable non-required boolean: Disabled
 			Disabled = null;
+			_dynamicmessage = null;
 		}
 	}
 }

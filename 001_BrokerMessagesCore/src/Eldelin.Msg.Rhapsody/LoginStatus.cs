@@ -283,6 +283,7 @@ namespace Eldelin.Msg.Rhapsody
 			_Disabled.Clear();
 			// Array field: Suspended
 			_Suspended.Clear();
+			_dynamicmessage = null;
 		}
 	}
 }

@@ -119,6 +119,7 @@ namespace Eldelin.Msg.Rhapsody
 			_Logins.Clear();
 			// Simple nullable string: PrimaryUsername
 			PrimaryUsername = null;
+			_dynamicmessage = null;
 		}
 	}
 }

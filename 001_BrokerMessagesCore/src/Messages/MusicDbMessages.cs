@@ -182,6 +182,8 @@ namespace MusicDb
 			_FileKey = default(System.Sooid?);
 			_TinyFileKey = default(long?);
 			_Genre = default(string);
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton
@@ -317,6 +319,8 @@ namespace MusicDb
 			_PlaylistFolderType = MusicDb.PlaylistFolderType.Custom;
 			_ParentId = default(System.Sooid?);
 			_ModificationTime = default(long);
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton
@@ -453,6 +457,8 @@ namespace MusicDb
 			_TrackId = default(long?);
 			_StorageBackendId = default(System.Guid?);
 			_FileKey = default(long?);
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton
@@ -814,6 +820,8 @@ namespace MusicDb
 			_SeenImprovementIds.Clear();
 			_AlbumCriteria = default(byte[]);
 			_TrackCriteria = default(byte[]);
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton

@@ -93,6 +93,7 @@ public class AuxFileDocumentProperties : IMessage, System.ICloneable
     public void Clear()
     {
         _Format = null;
+        _dynamicmessage = null;
     }
 
     internal class Singleton

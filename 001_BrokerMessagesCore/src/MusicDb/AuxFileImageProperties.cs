@@ -192,6 +192,8 @@ public class AuxFileImageProperties : IMessage, System.ICloneable
         _Format = null;
         _Bpp = 0;
         _ImageId = default(long?);
+        _setFlag0 = 0;
+        _dynamicmessage = null;
     }
 
     internal class Singleton

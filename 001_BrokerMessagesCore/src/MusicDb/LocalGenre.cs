@@ -114,6 +114,7 @@ public class GenreMapping : IMessage, System.ICloneable
     {
         _LocalGenre = null;
         _Genre = null;
+        _dynamicmessage = null;
     }
 
     internal class Singleton

@@ -1156,6 +1156,8 @@ namespace MusicDb
             _PerformanceEndDate = null;
             _PreferLocalPerformanceEndDate = default(bool?);
             _IsUserHidden = default(bool?);
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
     }
 

@@ -83,6 +83,7 @@ namespace Eldelin.Msg.Metadata {
 
     public void Clear() {
       _Toc.Clear();
+      _dynamicmessage = null;
     }
 
     private Messaging.DynamicMessage _dynamicmessage;
@@ -175,6 +176,7 @@ namespace Eldelin.Msg.Metadata {
 
     public void Clear() {
       _Tags = null;
+      _dynamicmessage = null;
     }
 
     private Messaging.DynamicMessage _dynamicmessage;
@@ -474,6 +476,7 @@ namespace Eldelin.Msg.Metadata {
       _QobuzTrackId = null;
       _HiroTrackId = null;
       _KKBoxTrackId = null;
+      _dynamicmessage = null;
     }
 
     private Messaging.DynamicMessage _dynamicmessage;
@@ -566,6 +569,7 @@ namespace Eldelin.Msg.Metadata {
 
     public void Clear() {
       _TranslatedAlbumId = null;
+      _dynamicmessage = null;
     }
 
     private Messaging.DynamicMessage _dynamicmessage;
@@ -672,6 +676,7 @@ namespace Eldelin.Msg.Metadata {
 
     public void Clear() {
       _Ids.Clear();
+      _dynamicmessage = null;
     }
 
     private Messaging.DynamicMessage _dynamicmessage;
@@ -798,6 +803,7 @@ namespace Eldelin.Msg.Metadata {
       _Id = default(Sooid);
       _Collection = null;
       _TranslatedId = default(Sooid);
+      _dynamicmessage = null;
     }
 
     private Messaging.DynamicMessage _dynamicmessage;

@@ -729,6 +729,8 @@ namespace Eldelin.Msg.Metadata
             _SampleAlbumCoverIds.Clear();
             _Popularity = default(double?);
             _Weight = default(double?);
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
         internal class Singleton

@@ -193,6 +193,8 @@ public class ConnectRequest : IMessage, System.ICloneable
       this._ProtocolVersion = null;
       this._ProtocolHash = null;
       this._ClientBranch = null;
+      this._setFlag0 = 0;
+      this._dynamicmessage = null;
    }
 
    Messaging.DynamicMessage _dynamicmessage;

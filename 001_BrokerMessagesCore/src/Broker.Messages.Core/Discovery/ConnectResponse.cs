@@ -152,6 +152,8 @@ public class ConnectResponse : IMessage, System.ICloneable
       this._BrokerId = new System.Guid();
       this._BrokerName = null;
       this._OnlineLocations.Clear();
+      this._setFlag0 = 0;
+      this._dynamicmessage = null;
    }
 
    Messaging.DynamicMessage _dynamicmessage;

@@ -68,6 +68,7 @@ public class DownloadAndInstallAndRelaunchRequest : IMessage, System.ICloneable
 
    public void Clear()
    {
+      this._dynamicmessage = null;
    }
 
    Messaging.DynamicMessage _dynamicmessage;

@@ -171,6 +171,7 @@ public class InvalidVersionResponse : IMessage, System.ICloneable
       this._ProtocolHash = null;
       this._Reason = new Eldelin.Msg.DistributedBroker.InvalidVersionReason?();
       this._ServerBranch = null;
+      this._dynamicmessage = null;
    }
 
    Messaging.DynamicMessage _dynamicmessage;

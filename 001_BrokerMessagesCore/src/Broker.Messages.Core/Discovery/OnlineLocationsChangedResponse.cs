@@ -100,6 +100,7 @@ public class OnlineLocationsChangedResponse : IMessage, System.ICloneable
    public void Clear()
    {
       this._OnlineLocations.Clear();
+      this._dynamicmessage = null;
    }
 
    Messaging.DynamicMessage _dynamicmessage;

@@ -426,6 +426,8 @@ public class LocalAuxFile : IMessage, System.ICloneable
         _Type = AuxFileType.Image;
         _ImageProperties = null;
         _DocumentProperties = null;
+        _setFlag0 = 0;
+        _dynamicmessage = null;
     }
 
     internal class Singleton

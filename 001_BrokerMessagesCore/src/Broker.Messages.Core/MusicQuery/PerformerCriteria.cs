@@ -1106,6 +1106,8 @@ namespace MusicQuery
             _RequireIsExportSupported = null;
             _ExcludeIsExportSupported = null;
             _SimilarToPerformers.Clear();
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
         
         private Messaging.DynamicMessage _dynamicmessage;

@@ -445,6 +445,7 @@ namespace TransportDb {
       _UseMetadataGenres = default(bool?);
       _IncludeHidden = default(bool?);
       _setFlag0 = 0;
+      _dynamicmessage = null;
     }
 
     internal class Singleton {

@@ -126,6 +126,7 @@ namespace TransportDb {
       _ThumbsUpTrackIds.Clear();
       _ThumbsDownTrackIds.Clear();
       _DidPreplay = default(bool?);
+      _dynamicmessage = null;
     }
 
     internal class Singleton {

@@ -128,6 +128,7 @@ namespace MusicDb {
 			_Name = null;
 			_IsVariousArtists = null;
 			_IsUnknownComposer = null;
+			_dynamicmessage = null;
 		}
 		
 		#endregion
@@ -286,6 +287,8 @@ namespace MusicDb {
 			_WorkId = new Sooid();
 			_Timestamp = null;
 			_LocalMetadata = null;
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 		
 		#endregion
@@ -419,6 +422,7 @@ namespace MusicDb {
 		public void Clear() {
 			_Title = null;
 			_ComposerIds.Clear();
+			_dynamicmessage = null;
 		}
 		
 		#endregion

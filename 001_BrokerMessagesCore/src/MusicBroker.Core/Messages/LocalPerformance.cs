@@ -150,6 +150,7 @@ namespace MusicDb {
 		public void Clear() {
 			_Summary.Clear();
 			_Details.Clear();
+			_dynamicmessage = null;
 		}
 		
 		#endregion
@@ -311,6 +312,8 @@ namespace MusicDb {
 			_Name = null;
 			_IsCustom = null;
 			_Count = null;
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 		
 		#endregion
@@ -514,6 +517,8 @@ namespace MusicDb {
 			_MetadataPerformanceId = null;
 			_LocalMetadata = null;
 			_MungedIsInteresting = null;
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 		
 		#endregion
@@ -634,6 +639,8 @@ namespace MusicDb {
 		public void Clear() {
 			_LyricsId = new Sooid();
 			_Timestamp = null;
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 		
 		#endregion
@@ -736,6 +743,8 @@ namespace MusicDb {
 		
 		public void Clear() {
 			_WorkId = new Sooid();
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 		
 		#endregion

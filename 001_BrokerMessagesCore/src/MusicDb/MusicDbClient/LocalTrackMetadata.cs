@@ -719,6 +719,7 @@ namespace MusicDb
             _Lyrics = null;
             _LRC = null;
             _UserTags.Clear();
+            _dynamicmessage = null;
         }
 
         internal class Singleton

@@ -234,6 +234,7 @@ namespace MusicDb
             _AlbumGainDb = default(System.Nullable<double>);
             _AlbumPeakLinear = default(System.Nullable<double>);
             _ReferenceLoudnessLUFS = default(System.Nullable<double>);
+            _dynamicmessage = null;
         }
 
         internal class Singleton

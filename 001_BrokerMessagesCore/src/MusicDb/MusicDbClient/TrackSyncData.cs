@@ -181,6 +181,8 @@ namespace MusicDb
             _BrokerId = default(System.Guid);
             _TrackId = 0L;
             _Timestamp = 0L;
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
         internal class Singleton

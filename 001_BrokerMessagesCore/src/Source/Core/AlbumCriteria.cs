@@ -2073,6 +2073,7 @@ namespace MusicQuery
       this.ExcludeHasAdditionalImages = null;
       this.RequireHasPdf = null;
       this.ExcludeHasPdf = null;
+      this._dynamicmessage = null;
     }
   }
   

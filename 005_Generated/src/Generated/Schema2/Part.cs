@@ -337,6 +337,8 @@ namespace Eldelin.Msg.Metadata
       _FirstLine = null;
       _Role = null;
       _PartImportance = null;
+      _setFlag0 = 0;
+      _dynamicmessage = null;
     }
 
     private DynamicMessage _dynamicmessage;

@@ -574,6 +574,8 @@ namespace Eldelin.Msg.Metadata
       _ContentHash = null;
       _Timestamp = null;
       _UserData = null;
+      _setFlag0 = 0;
+      _dynamicmessage = null;
     }
 
     private DynamicMessage _dynamicmessage;

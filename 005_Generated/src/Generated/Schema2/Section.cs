@@ -277,6 +277,8 @@ namespace Eldelin.Msg.Metadata
       _FirstLine = null;
       _Role = null;
       _SectionImportance = null;
+      _setFlag0 = 0;
+      _dynamicmessage = null;
     }
 
     private DynamicMessage _dynamicmessage;

@@ -172,6 +172,7 @@ namespace Eldelin.Msg.Metadata
         {
             this._Text = default;
             this._Author = default;
+            this._dynamicmessage = null;
         }
 
         internal class Singleton

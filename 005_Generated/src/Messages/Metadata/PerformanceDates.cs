@@ -306,6 +306,8 @@ namespace Eldelin.Msg.Metadata
             this._Dates.Clear();
             this._StartDate = default;
             this._EndDate = default;
+            this._setFlag0 = 0;
+            this._dynamicmessage = null;
         }
 
         internal class Singleton

@@ -145,6 +145,7 @@ public class GenreData : IMessage, ICloneable
         _Genre = null;
         _AncestorGenres.Clear();
         _Dependencies = null;
+        _dynamicmessage = null;
     }
     internal class Singleton {
         private Singleton() {

@@ -151,6 +151,7 @@ public class GenreLitesData : IMessage, ICloneable
         _Genres.Clear();
         _AncestorGenres.Clear();
         _Dependencies = null;
+        _dynamicmessage = null;
     }
     internal class Singleton {
         private Singleton() {

@@ -199,6 +199,8 @@ public class GenreNode : IMessage, ICloneable
         _SamplePerformerIds.Clear();
         _Level = 0;
         _Children.Clear();
+        _setFlag0 = 0;
+        _dynamicmessage = null;
     }
     internal class Singleton {
         private Singleton() {

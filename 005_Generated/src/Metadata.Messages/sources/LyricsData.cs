@@ -86,6 +86,7 @@ public class LyricsData : IMessage, ICloneable
     public void Clear()
     {
         _Lyrics.Clear();
+        _dynamicmessage = null;
     }
     internal class Singleton {
         private Singleton() {

@@ -107,6 +107,7 @@ public class PerformanceData : IMessage, ICloneable
     {
         _Performance = null;
         _Dependencies = null;
+        _dynamicmessage = null;
     }
     internal class Singleton {
         private Singleton() {

@@ -116,6 +116,7 @@ public class PerformanceLitesData : IMessage, ICloneable
     {
         _Performances.Clear();
         _Dependencies = null;
+        _dynamicmessage = null;
     }
     internal class Singleton {
         private Singleton() {

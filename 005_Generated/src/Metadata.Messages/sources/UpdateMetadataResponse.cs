@@ -86,6 +86,7 @@ public class UpdateMetadataResponse : IMessage, ICloneable
     public void Clear()
     {
         _MetadataContentHash.Clear();
+        _dynamicmessage = null;
     }
     internal class Singleton {
         private Singleton() {

@@ -724,6 +724,8 @@ public         virtual     void Deserialize(Byte[] r, ref int pos)
         _AvatarCount                   = null;
         _PhotoCount                    = null;
         _LocalizedName                 .Clear();
+        _setFlag0 = 0;
+        _dynamicmessage = null;
     }
 #endregion
 

@@ -71,6 +71,7 @@ namespace Eldelin.Msg.Channels
 
         public void Clear()
         {
+            _dynamicmessage = null;
         }
 
 

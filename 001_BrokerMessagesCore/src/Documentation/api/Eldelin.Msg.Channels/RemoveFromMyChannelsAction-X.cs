@@ -104,6 +104,8 @@ namespace Eldelin.Msg.Channels
         {
             _ChannelId = default(Sooid);
             _Display = null;
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
 

@@ -85,6 +85,8 @@ namespace Eldelin.Msg.Channels
         public void Clear()
         {
             _ChannelId = default(Sooid);
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
 

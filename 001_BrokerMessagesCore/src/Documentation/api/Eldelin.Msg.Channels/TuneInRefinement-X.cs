@@ -111,6 +111,7 @@ namespace Eldelin.Msg.Channels
         {
             _Url = null;
             _KeyPath.Clear();
+            _dynamicmessage = null;
         }
 
 

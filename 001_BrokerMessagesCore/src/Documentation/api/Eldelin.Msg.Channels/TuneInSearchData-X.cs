@@ -84,6 +84,7 @@ namespace Eldelin.Msg.Channels
         public void Clear()
         {
             _Url = null;
+            _dynamicmessage = null;
         }
 
 

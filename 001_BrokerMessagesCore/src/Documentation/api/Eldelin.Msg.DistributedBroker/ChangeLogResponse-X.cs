@@ -83,6 +83,7 @@ namespace Eldelin.Msg.DistributedBroker
         public void Clear()
         {
             _ChangeLog = null;
+            _dynamicmessage = null;
         }
 
 

@@ -71,6 +71,7 @@ namespace Eldelin.Msg.DistributedBroker
 
         public void Clear()
         {
+            _dynamicmessage = null;
         }
 
 

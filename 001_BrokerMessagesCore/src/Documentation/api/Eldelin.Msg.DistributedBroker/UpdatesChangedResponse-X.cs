@@ -212,6 +212,8 @@ namespace Eldelin.Msg.DistributedBroker
             _Progress = null;
             _AvailableVersion = null;
             _CurrentVersion = null;
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
 

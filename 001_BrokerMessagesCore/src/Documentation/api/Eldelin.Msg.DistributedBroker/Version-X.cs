@@ -123,6 +123,8 @@ namespace Eldelin.Msg.DistributedBroker
             _MachineValue = default(int);
             _DisplayValue = null;
             _Branch = null;
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
 

@@ -73,6 +73,7 @@ public class AlbumMediaContext: Messaging.IMessage, System.ICloneable {
   }
   public void Clear() {
     _Album = default(AlbumMetadata);
+    _dynamicmessage = null;
   }
   internal class Singleton {
     private Singleton() {
@@ -154,6 +155,7 @@ public class PlaylistMediaContext: Messaging.IMessage, System.ICloneable {
   }
   public void Clear() {
     _Playlist = default(PlaylistMetadata);
+    _dynamicmessage = null;
   }
   internal class Singleton {
     private Singleton() {
@@ -209,6 +211,7 @@ public class FocusMediaContext: Messaging.IMessage, System.ICloneable {
   public void Validate(string prefix) {
   }
   public void Clear() {
+    _dynamicmessage = null;
   }
   internal class Singleton {
     private Singleton() {
@@ -347,6 +350,8 @@ public class WorkMetadata: Messaging.IMessage, System.ICloneable {
     _WorkId = 0L;
     _Title = default(string?);
     _Composers.Clear();
+    _setFlag0 = 0;
+    _dynamicmessage = null;
   }
   internal class Singleton {
     private Singleton() {
@@ -452,6 +457,8 @@ public class PerformanceMetadata: Messaging.IMessage, System.ICloneable {
   public void Clear() {
     _PerformanceId = 0L;
     _Work = default(WorkMetadata);
+    _setFlag0 = 0;
+    _dynamicmessage = null;
   }
   internal class Singleton {
     private Singleton() {
@@ -590,6 +597,8 @@ public class AlbumMetadata: Messaging.IMessage, System.ICloneable {
     _AlbumId = 0L;
     _Title = default(string?);
     _MainPerformers.Clear();
+    _setFlag0 = 0;
+    _dynamicmessage = null;
   }
   internal class Singleton {
     private Singleton() {
@@ -691,6 +700,8 @@ public class PerformerMetadata: Messaging.IMessage, System.ICloneable {
   public void Clear() {
     _PerformerId = 0L;
     _Name = default(string?);
+    _setFlag0 = 0;
+    _dynamicmessage = null;
   }
   internal class Singleton {
     private Singleton() {
@@ -792,6 +803,8 @@ public class PlaylistMetadata: Messaging.IMessage, System.ICloneable {
   public void Clear() {
     _PlaylistId = default(System.Sooid);
     _Name = default(string?);
+    _setFlag0 = 0;
+    _dynamicmessage = null;
   }
   internal class Singleton {
     private Singleton() {

@@ -244,6 +244,7 @@ _ReleaseYear = default;
 _ArtistName = null;
 _AlbumType = AlbumType.MainRelease;
 _setFlag0 = 0;
+_dynamicmessage = null;
 }
 
 } /* class Album */

@@ -157,6 +157,7 @@ public void Clear() {
 _Basic = null;
 _Copyright = null;
 _Tracks.Clear();
+_dynamicmessage = null;
 }
 
 } /* class AlbumFull */

@@ -113,6 +113,8 @@ throw new FormatException(
 public void Clear() {
 _Name = null;
 _PlaylistId = default;
+_setFlag0 = 0;
+_dynamicmessage = null;
 }
 
 } /* class Playlist */

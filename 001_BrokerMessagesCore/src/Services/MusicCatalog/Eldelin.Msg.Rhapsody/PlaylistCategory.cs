@@ -89,6 +89,7 @@ throw new FormatException(
 
 public void Clear() {
 _Name = null;
+_dynamicmessage = null;
 }
 
 } /* class PlaylistCategory */

@@ -134,6 +134,7 @@ ctrVl0++;
 public void Clear() {
 _Basic = null;
 _Tracks.Clear();
+_dynamicmessage = null;
 }
 
 } /* class PlaylistFull */

@@ -140,6 +140,8 @@ ctrVl0++;
 public void Clear() {
 _TotalCount = 0;
 _Playlists.Clear();
+_setFlag0 = 0;
+_dynamicmessage = null;
 }
 
 } /* class PlaylistList */

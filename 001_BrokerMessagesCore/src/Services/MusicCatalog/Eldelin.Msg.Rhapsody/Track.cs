@@ -308,6 +308,8 @@ _AlbumName = null;
 _Name = null;
 _Length = default;
 _CoverUrl = null;
+_setFlag0 = 0;
+_dynamicmessage = null;
 }
 
 } /* class Track */

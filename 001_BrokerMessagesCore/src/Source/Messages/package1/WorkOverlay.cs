@@ -1128,6 +1128,8 @@ namespace MusicDb
             _ClearBaseInstrumentation = null;
             _Instrumentation = null;
             return;
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
         internal class Singleton

@@ -778,6 +778,8 @@ namespace Eldelin.Msg.Metadata {
          _Popularity = null;
          _Weight = null;
          _Isrc = null;
+         _setFlag0 = 0;
+         _dynamicmessage = null;
       }
 
       /// <summary> Singleton pattern from http://msdn.microsoft.com/en-us/library/ff650316.aspx

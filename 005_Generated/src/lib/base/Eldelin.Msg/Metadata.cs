@@ -223,6 +223,8 @@ namespace Eldelin.Msg.Metadata
             _BitsPerSample = 0;
             _Channels = 0;
             _MQAOriginalSampleRate = null;
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
         // Singleton holder
@@ -456,6 +458,8 @@ namespace Eldelin.Msg.Metadata
             _Level = 0;
             _Children.Clear();
             _SamplePerformerIds.Clear();
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
         // Singleton holder
@@ -664,6 +668,8 @@ namespace Eldelin.Msg.Metadata
             _Level = 0;
             _ChildCount = 0;
             _SamplePerformerIds.Clear();
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
         // Singleton holder
@@ -802,6 +808,7 @@ namespace Eldelin.Msg.Metadata
         public void Clear()
         {
             _Genres.Clear();
+            _dynamicmessage = null;
         }
 
         // Singleton holder
@@ -988,6 +995,8 @@ namespace Eldelin.Msg.Metadata
             _Text = null;
             _SortKey = null;
             _IsNative = false;
+            _setFlag0 = 0;
+            _dynamicmessage = null;
         }
 
         // Singleton holder

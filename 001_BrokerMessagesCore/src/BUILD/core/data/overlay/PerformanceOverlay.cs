@@ -185,6 +185,7 @@ namespace MusicDb
             _ClearBaseCredits = null;
             _AddCredits.Clear();
             _RemoveCredits.Clear();
+            _dynamicmessage = null;
         }
     }
 }

@@ -115,6 +115,7 @@ namespace MusicDb
             _Parent = null;
             _ClearBaseDescription = null;
             _Description = null;
+            _dynamicmessage = null;
         }
     }
 }

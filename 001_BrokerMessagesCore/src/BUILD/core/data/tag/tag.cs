@@ -296,6 +296,7 @@ namespace MusicDb
             _FileKey = null;
             _ModificationTime = null;
             _CreationTime = null;
+            _dynamicmessage = null;
         }
     }
 }

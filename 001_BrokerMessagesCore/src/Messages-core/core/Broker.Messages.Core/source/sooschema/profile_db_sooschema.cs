@@ -172,6 +172,7 @@ namespace ProfileDb {
             this._UserName = null;
             this._AccessToken = null;
             this._AccessSecret = null;
+            this._setFlag0 = 0;
         }
 
     #region Nested classes
@@ -720,6 +721,7 @@ namespace ProfileDb {
             this._BCryptPassword = null;
             this._Password = null;
             this._HasPassword = null;
+            this._setFlag0 = 0;
         }
 
     #region Nested classes

@@ -167,6 +167,7 @@ namespace Eldelin.Msg.Rhapsody {
 			_Contemporary = null; 
 			_Related = null; 
 			_Influencing = null; 
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton {
@@ -301,6 +302,8 @@ namespace Eldelin.Msg.Rhapsody {
 			_GenreId=default(System.Sooid);
 			_Name=null; 
 			_SubGenreCount=0; 
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton {
@@ -482,6 +485,8 @@ namespace Eldelin.Msg.Rhapsody {
 			_Name=null; 
 			_Description=null; 
 			_SubGenres.Clear();
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton {
@@ -615,6 +620,8 @@ namespace Eldelin.Msg.Rhapsody {
 		public void Clear() { 
 			_TotalCount=0; 
 			_Artists.Clear();
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton {
@@ -747,6 +754,8 @@ namespace Eldelin.Msg.Rhapsody {
 		public void Clear() { 
 			_TotalCount=0; 
 			_Tracks.Clear();
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton {
@@ -880,6 +889,8 @@ namespace Eldelin.Msg.Rhapsody {
 		public void Clear() { 
 			_TotalCount=0; 
 			_Albums.Clear();
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton {
@@ -988,6 +999,8 @@ namespace Eldelin.Msg.Rhapsody {
 		public void Clear() { 
 			_Name=null; 
 			_ArtistId=default(System.Sooid);
+			_setFlag0 = 0;
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton {
@@ -1219,6 +1232,7 @@ namespace Eldelin.Msg.Rhapsody {
 			_GenreIds.Clear();
 			_BioAuthor = null; 
 			_Albums.Clear();
+			_dynamicmessage = null;
 		}
 
 		internal class Singleton {

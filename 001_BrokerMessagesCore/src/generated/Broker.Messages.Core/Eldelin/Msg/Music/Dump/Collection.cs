@@ -134,6 +134,7 @@ namespace Eldelin.Msg.Music.Dump
             _StorageBackendId = default(System.Guid);
             _DisplayName = null;
             _Type = default(StorageBackendType);
+            _dynamicmessage = null;
         }
     }
 
@@ -391,6 +392,7 @@ namespace Eldelin.Msg.Music.Dump
             _Performers.Clear();
             _Albums.Clear();
             _StorageBackends.Clear();
+            _dynamicmessage = null;
         }
     }
 

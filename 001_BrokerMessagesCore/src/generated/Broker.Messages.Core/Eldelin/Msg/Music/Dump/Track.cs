@@ -312,6 +312,7 @@ namespace Eldelin.Msg.Music.Dump
             _MetadataUpdateTimestamp = default(System.Int64?);
             _AmgFingerprintVersion = default(System.Int32?);
             _AmgFingerprint = null;
+            _dynamicmessage = null;
         }
     }
 }
