@@ -346,9 +346,9 @@ namespace Eldelin.Msg.Rhapsody
         public Object Clone()
         {
             SearchResults newobj = new SearchResults();
-            newobj.Albums = (AlbumList)Albums.Clone();
-            newobj.Tracks = (TrackList)Tracks.Clone();
-            newobj.Artists = (ArtistList)Artists.Clone();
+            newobj.Albums = Albums == null ? null : (AlbumList)Albums.Clone();
+            newobj.Tracks = Tracks == null ? null : (TrackList)Tracks.Clone();
+            newobj.Artists = Artists == null ? null : (ArtistList)Artists.Clone();
             if (_dynamicmessage != null) {
                 newobj._dynamicmessage = (Messaging.DynamicMessage)_dynamicmessage.Clone();
             }
@@ -803,7 +803,7 @@ namespace Eldelin.Msg.Rhapsody
         {
             AlbumImages newobj = new AlbumImages();
             newobj.AlbumId = AlbumId;
-            newobj.Images = (ImageList)Images.Clone();
+            newobj.Images = Images == null ? null : (ImageList)Images.Clone();
             if (_dynamicmessage != null) {
                 newobj._dynamicmessage = (Messaging.DynamicMessage)_dynamicmessage.Clone();
             }
@@ -950,7 +950,7 @@ namespace Eldelin.Msg.Rhapsody
         {
             ArtistImages newobj = new ArtistImages();
             newobj.ArtistId = ArtistId;
-            newobj.Images = (ImageList)Images.Clone();
+            newobj.Images = Images == null ? null : (ImageList)Images.Clone();
             if (_dynamicmessage != null) {
                 newobj._dynamicmessage = (Messaging.DynamicMessage)_dynamicmessage.Clone();
             }

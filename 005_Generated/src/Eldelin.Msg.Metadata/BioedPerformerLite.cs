@@ -98,7 +98,7 @@ public class BioedPerformerLite : IBinaryMessage, ICloneable
 
     public object Clone() {
         BioedPerformerLite clone = new BioedPerformerLite();
-        clone.Performer = (PerformerLite)this.Performer.Clone();
+        clone.Performer = this.Performer == null ? null : (PerformerLite)this.Performer.Clone();
         if (this._Biography != null) {
             clone.Biography = (Biography)this.Biography.Clone();
         }

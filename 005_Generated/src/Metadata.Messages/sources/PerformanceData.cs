@@ -61,7 +61,7 @@ public class PerformanceData : IMessage, ICloneable
     }
     public Object Clone() {
         var result = new PerformanceData();
-        result.Performance = (Performance) Performance.Clone();
+        result.Performance = Performance == null ? null : (Performance) Performance.Clone();
         if (null != _Dependencies) {
             result.Dependencies = (LiteMetadata) Dependencies.Clone();
         }

@@ -42,7 +42,7 @@ public class AlbumMediaContext: Messaging.IMessage, System.ICloneable {
   }
   public object Clone() {
     var clone = new AlbumMediaContext();
-    clone.Album = (AlbumMetadata) Album.Clone();
+    clone.Album = Album == null ? null : (AlbumMetadata) Album.Clone();
     if (_dynamicmessage != null) {
       clone._dynamicmessage = (Messaging.DynamicMessage) _dynamicmessage.Clone();
     }
@@ -124,7 +124,7 @@ public class PlaylistMediaContext: Messaging.IMessage, System.ICloneable {
   }
   public object Clone() {
     var clone = new PlaylistMediaContext();
-    clone.Playlist = (PlaylistMetadata) Playlist.Clone();
+    clone.Playlist = Playlist == null ? null : (PlaylistMetadata) Playlist.Clone();
     if (_dynamicmessage != null) {
       clone._dynamicmessage = (Messaging.DynamicMessage) _dynamicmessage.Clone();
     }
@@ -421,7 +421,7 @@ public class PerformanceMetadata: Messaging.IMessage, System.ICloneable {
   public object Clone() {
     var clone = new PerformanceMetadata();
     clone.PerformanceId = PerformanceId;
-    clone.Work = (WorkMetadata) Work.Clone();
+    clone.Work = Work == null ? null : (WorkMetadata) Work.Clone();
     if (_dynamicmessage != null) {
       clone._dynamicmessage = (Messaging.DynamicMessage) _dynamicmessage.Clone();
     }

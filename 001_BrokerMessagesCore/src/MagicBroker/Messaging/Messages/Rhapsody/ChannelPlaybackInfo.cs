@@ -124,7 +124,7 @@ namespace Eldelin.Msg.Rhapsody
       ChannelPlaybackInfo clone = new ChannelPlaybackInfo ();
       clone.ChannelId = ChannelId;
       clone.ChannelTrackId = ChannelTrackId;
-      clone.TrackPlaybackInfo = (TrackPlaybackInfo)TrackPlaybackInfo.Clone();
+      clone.TrackPlaybackInfo = TrackPlaybackInfo == null ? null : (TrackPlaybackInfo)TrackPlaybackInfo.Clone();
       clone.Skippable = Skippable;
       if (this._Album != null) {
         clone.Album = (AlbumFull)Album.Clone();

@@ -194,7 +194,7 @@ namespace TransportDb {
 
         public object Clone() {
             PerformerMediaContext t_rv = new PerformerMediaContext();
-            t_rv.Performer = (PerformerMetadata)this.Performer.Clone();
+            t_rv.Performer = this.Performer == null ? null : (PerformerMetadata)this.Performer.Clone();
             if (t_dynamicmessage != null) {
                 t_rv.t_dynamicmessage = (DynamicMessage)t_dynamicmessage.Clone();
             }
@@ -292,7 +292,7 @@ namespace TransportDb {
 
         public object Clone() {
             ComposerMediaContext t_rv = new ComposerMediaContext();
-            t_rv.Composer = (PerformerMetadata)this.Composer.Clone();
+            t_rv.Composer = this.Composer == null ? null : (PerformerMetadata)this.Composer.Clone();
             if (t_dynamicmessage != null) {
                 t_rv.t_dynamicmessage = (DynamicMessage)t_dynamicmessage.Clone();
             }
@@ -390,7 +390,7 @@ namespace TransportDb {
 
         public object Clone() {
             PerformanceMediaContext t_rv = new PerformanceMediaContext();
-            t_rv.Performance = (PerformanceMetadata)this.Performance.Clone();
+            t_rv.Performance = this.Performance == null ? null : (PerformanceMetadata)this.Performance.Clone();
             if (t_dynamicmessage != null) {
                 t_rv.t_dynamicmessage = (DynamicMessage)t_dynamicmessage.Clone();
             }
@@ -488,7 +488,7 @@ namespace TransportDb {
 
         public object Clone() {
             WorkMediaContext t_rv = new WorkMediaContext();
-            t_rv.Work = (WorkMetadata)this.Work.Clone();
+            t_rv.Work = this.Work == null ? null : (WorkMetadata)this.Work.Clone();
             if (t_dynamicmessage != null) {
                 t_rv.t_dynamicmessage = (DynamicMessage)t_dynamicmessage.Clone();
             }

@@ -97,10 +97,10 @@ namespace Eldelin.Msg.Rhapsody {
 
 		public object Clone() { 
 			var copy = new AffiliatedArtists();
-			copy.Following = (ArtistList) Following.Clone();
-			copy.Contemporary = (ArtistList) Contemporary.Clone();
-			copy.Related = (ArtistList) Related.Clone();
-			copy.Influencing = (ArtistList) Influencing.Clone();
+			copy.Following = Following == null ? null : (ArtistList) Following.Clone();
+			copy.Contemporary = Contemporary == null ? null : (ArtistList) Contemporary.Clone();
+			copy.Related = Related == null ? null : (ArtistList) Related.Clone();
+			copy.Influencing = Influencing == null ? null : (ArtistList) Influencing.Clone();
 
 			if (_dynamicmessage != null) { copy._dynamicmessage = (Messaging.DynamicMessage) _dynamicmessage.Clone(); }
 			return copy; 
@@ -1137,7 +1137,7 @@ namespace Eldelin.Msg.Rhapsody {
 
 		public object Clone() { 
 			var copy = new ArtistFull();
-			copy.Basic = (Artist) Basic.Clone();
+			copy.Basic = Basic == null ? null : (Artist) Basic.Clone();
 			copy.Blurb = Blurb;
 			copy.Bio = Bio;
 			foreach (var item in _GenreIds) { 

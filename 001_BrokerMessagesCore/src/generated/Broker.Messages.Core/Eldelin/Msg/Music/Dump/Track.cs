@@ -224,7 +224,7 @@ namespace Eldelin.Msg.Music.Dump
             var clone = new Track();
             clone.TrackId = TrackId;
             clone.StorageBackendId = StorageBackendId;
-            clone.MediaFile = (MediaFile)this.MediaFile.Clone();
+            clone.MediaFile = this.MediaFile == null ? null : (MediaFile)this.MediaFile.Clone();
             clone.MetadataTrackId = MetadataTrackId;
             clone.MetadataLookupStatus = MetadataLookupStatus;
             clone.MetadataLookupStatusTimestamp = MetadataLookupStatusTimestamp;
