@@ -39,7 +39,7 @@ public class NullDateTime {
             return new NullDateTime { _year = _year, _month = _month, _day = _day, _hour = _hour, _minute = _minute, _second = _second };
         }
 
-        private static int DaysIn(int yyyy, int mm) {
+        internal static int DaysIn(int yyyy, int mm) {
             if (mm == 2 && ((yyyy % 4 == 0 && yyyy % 100 != 0) || yyyy % 400 == 0)) {
                 return 29;
             }

@@ -209,13 +209,6 @@ namespace Eldelin {
             }
         }
 
-        private static int DaysInMonth( int year, int month ) {
-            if( month == 2 && ( ( year % 4 == 0 && year % 100 != 0 ) || year % 400 == 0 ) ) {
-                return 29;
-            }
-            return NullDateTime.daysinthemonth[ month - 1 ];
-        }
-
         public void Shift( int incyear, int incmonth, int incday ) {
 
             //incrementing code
@@ -258,11 +251,11 @@ namespace Eldelin {
                     } else {
                         --nmonth;
                     }
-                    nday += DaysInMonth( nyear, nmonth );
+                    nday += NullDateTime.DaysIn( nyear, nmonth );
                 }
 
-                while( nday > DaysInMonth( nyear, nmonth ) ) {
-                    nday -= DaysInMonth( nyear, nmonth );
+                while( nday > NullDateTime.DaysIn( nyear, nmonth ) ) {
+                    nday -= NullDateTime.DaysIn( nyear, nmonth );
                     if( nmonth == 12 ) {
                         nmonth = 1;
                         ++nyear;
@@ -402,7 +395,7 @@ namespace Eldelin {
                     //uh oh
                     throw new Exception( string.Format( "can't convert NullDate of {0}/{1}/{2} to DateTime", year, month, day ) );
                 }
-                day = start ? ( byte )1 : ( byte )DaysInMonth( year, month );
+                day = start ? ( byte )1 : ( byte )NullDateTime.DaysIn( year, month );
             } else {
                 if( month == 0 || year == 0 ) {
                     throw new Exception( string.Format( "can't convert NullDate of {0}/{1}/{2} to DateTime", year, month, day ) );
