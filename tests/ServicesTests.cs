@@ -78,6 +78,16 @@ public class ServicesTests
         ws.ValidateToken("bad", x => invalid.TrySetResult(x));
         Assert.True(invalid.Task.Wait(10000));
         Assert.False(invalid.Task.Result.IsSuccess);
+
+        // a validation that can't reach the service keeps the working token
+        var unreachable = new CloudUrlRewriter("http://127.0.0.1:1/");
+        EasyHttp.UrlRewriters.Insert(0, unreachable);
+        var failed = new TaskCompletionSource<Result<Zalsabex.LastFm.UserInfo>>();
+        ws.ValidateToken("new", x => failed.TrySetResult(x));
+        Assert.True(failed.Task.Wait(10000));
+        EasyHttp.UrlRewriters.Remove(unreachable);
+        Assert.False(failed.Task.Result.IsSuccess);
+        Assert.Equal("tok", ws.UserToken);
     }
 
     [Fact]
