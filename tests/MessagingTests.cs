@@ -155,6 +155,14 @@ public class MessagingTests
         mc.SendRequest(Track("Q"), (m, final) => { lock (got) got.Add((((LocalTrack)m).Title, final)); if (final) done.Set(); });
         Assert.True(done.Wait(10000));
         Assert.Equal([("Q (1)", false), ("Q (2)", true)], got);
+
+        // a synchronous request from a thread that runs its own posted work
+        var thread = new Eldelin.SynchronizationContextThread("client");
+        thread.Start();
+        var answer = new TaskCompletionSource<IMessage>();
+        thread.Post(() => answer.SetResult(mc.SendSyncRequest(Track("S"))));
+        Assert.True(answer.Task.Wait(10000));
+        Assert.Equal("S (2)", ((LocalTrack)answer.Task.Result).Title);
         client.Close();
         server.Close();
     }
