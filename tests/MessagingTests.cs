@@ -65,6 +65,9 @@ public class MessagingTests
         AssertSameTrack(t, PELRAVIAMessageHelper.DecodeBinaryMessage(PELRAVIAMessageHelper.EncodeBinaryMessage(t)));
         AssertSameTrack(t, PELRAVIAMessageHelper.DecodeTextMessage(PELRAVIAMessageHelper.EncodeTextMessage(t)));
         AssertSameTrack(t, XmlMessageHelper.DecodeTextMessage(XmlMessageHelper.EncodeTextMessage(t)));
+        // text written without spaces: a zero right before the closing brace
+        var y = (Eldelin.Msg.Metadata.YearRange)PELRAVIAMessageHelper.DecodeTextMessage("V1 { Eldelin.Msg.Metadata.YearRange { StartYear 1901 EndYear 0}}");
+        Assert.Equal((1901, 0), (y.StartYear, y.EndYear));
 
         var req = PELRAVIAMessageHelper.DecodeBinaryRequest(out int reqid, PELRAVIAMessageHelper.EncodeBinaryRequest(t, 17));
         Assert.Equal(17, reqid);
