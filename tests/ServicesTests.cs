@@ -144,5 +144,16 @@ public class ServicesTests
         status = 200;
         Assert.True(ProgramRunner.Eventually(() => { m.Flush(); return l.Requests.Count > 1; }, 10000));
         Assert.Contains("test.retried", l.Requests[1].body);
+
+        // shutting down while a push is on its way
+        var answer = new ManualResetEventSlim();
+        l.Answer = _ => { answer.Wait(10000); return (200, "{\"status\":\"Success\"}", null); };
+        var sent = l.Requests.Count;
+        m.Report(new Zalsabex.Analytics.Event { Type = "test.last" });
+        m.Flush();
+        Assert.True(ProgramRunner.Eventually(() => l.Requests.Count > sent, 10000));
+        m.Dispose();
+        answer.Set();
+        Thread.Sleep(1000);
     }
 }
