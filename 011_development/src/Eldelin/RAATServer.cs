@@ -15,8 +15,8 @@ namespace Eldelin
 		public static int RefCountPort
 		{
             get {
-			    if (string.IsNullOrEmpty(Base.Utils.AppNameModifier))      return 9004;
-                if (Base.Utils.AppNameModifier == "-dev")                  return 9005;
+			    if (string.IsNullOrEmpty(Base.Utils.AppNameModifier))      return ZalsabexPorts.ZALLEROREFCOUNT;
+                if (Base.Utils.AppNameModifier == "-dev")                  return ZalsabexPorts.ZALLEROREFCOUNT_DEV;
                 if (Base.Utils.AppNameModifier == "-dsd2")                 return 9999;
 
 				if (EldelinCommandLine.Get("refcountport") != null) {

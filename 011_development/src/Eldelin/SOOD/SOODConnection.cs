@@ -11,7 +11,7 @@ using System.Threading;
 namespace Eldelin.SOOD {
    public class Connection : IDisposable {
       const string SOOD_MULTICAST_IP_ADDRESS = "239.255.90.90";
-      const int SOOD_PORT = 9003;
+      const int SOOD_PORT = ZalsabexPorts.SOOD;
 
       public delegate void MessageReceivedDelegate(IPAddress ip, Dictionary<string, string> p, Action<Dictionary<string, string>> RespondCallback);
       public event MessageReceivedDelegate MessageReceived;
