@@ -202,12 +202,12 @@ namespace Zalsabex
                         return;
                     }
 
-                    LOCKED_Update().Forget();
+                    Update().Forget();
                 });
             }
         }
 
-        async Task LOCKED_Update()
+        async Task Update()
         {
             if (!ServiceManager.IsEnabled) {
                 return;
@@ -421,12 +421,12 @@ namespace Zalsabex
         public void ForceUpdate(bool wait = true)
         {
             if(wait) {
-                Task.Run(() => LOCKED_Update()).Wait();
+                Task.Run(() => Update()).Wait();
                 return;
             }
 
             lock(_lock) {
-                LOCKED_Update().Forget();
+                Update().Forget();
             }
         }
 
