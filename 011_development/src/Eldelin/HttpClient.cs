@@ -111,6 +111,7 @@ namespace Eldelin
                     Log.WriteWarning("Error in web request {0}: NetworkError ({1})", url, ex.Message);
                     cb_result(new Result<T>(Status.NetworkError, ex.Message));
                 }
+                we.Response?.Close();
             } else {
                 Log.WriteWarning("Error in web request {0}: UnexpectedError ({1})", url, ex.ToString());
                 cb_result(new Result<T>(Status.UnexpectedError, ex.Message));
@@ -262,11 +263,9 @@ namespace Eldelin
                             if (cache != null && web_ex.Response != null &&
                                 ((HttpWebResponse)web_ex.Response).StatusCode == HttpStatusCode.NotModified) {
                                 cx.Post(() => cb_result(cached_content));
+                                web_ex.Response.Close();
                             } else {
                                 HandleException(cx, web_ex, url, cb_result);
-                            }
-                            if (web_ex.Response != null) {
-                                web_ex.Response.Close();
                             }
                         } catch (Exception ex) {
                             HandleException(cx, ex, url, cb_result);
@@ -340,7 +339,6 @@ namespace Eldelin
                                     });
                                 } catch (Exception e) {
                                     HandleException(cx, e, url, cb_result);
-                                    (e as WebException)?.Response?.Close();
                                 }
                             }, null);
                         } catch (Exception ex) {
@@ -473,7 +471,6 @@ namespace Eldelin
                         catch (Exception ex)
                         {
                             HandleException(cx, ex, url, cb_result);
-                            (ex as WebException)?.Response?.Close();
                         }
                     }, null);
                 }
