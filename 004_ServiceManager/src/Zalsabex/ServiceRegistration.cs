@@ -425,9 +425,7 @@ namespace Zalsabex
                 return;
             }
 
-            lock(_lock) {
-                Update().Forget();
-            }
+            Update().Forget();
         }
 
         /// <summary>
