@@ -118,6 +118,16 @@ public class StorageTests
     }
 
     [Fact]
+    public void StorageKeysResolveOnlyInsideTheStoreRoot()
+    {
+        var root = TempDir();
+        Assert.True(Base.IO.StorageKeyPath.TryResolve(root, "a/b.dat", out var path));
+        Assert.Equal(Path.Combine(root, "a", "b.dat"), path);
+        Assert.False(Base.IO.StorageKeyPath.TryResolve(root, "../b.dat", out _));
+        Assert.False(Base.IO.StorageKeyPath.TryResolve(root, Path.Combine(Path.GetTempPath(), "b.dat"), out _));
+    }
+
+    [Fact]
     public void EncryptedCredentialsRoundTrip()
     {
         var secret = EncryptedAccountHelper.EncryptString("user\npässword");

@@ -24,9 +24,9 @@ public static class StorageKeyPath
         // Convert path separators to the OS convention (network clients send '/')
         key = iswindows ? key.Replace('/', '\\') : key.Replace('\\', '/');
 
-        // Only unrooted keys with a '..' segment are rejected; absolute paths
-        // are accepted as given.
-        if (!System.IO.Path.IsPathRooted(key) && _HasParentSegment(key))
+        // Rooted keys and keys with a '..' segment are rejected, keeping the
+        // result under the store root.
+        if (System.IO.Path.IsPathRooted(key) || _HasParentSegment(key))
             return false;
 
         path = System.IO.Path.Combine(basedir, key);
@@ -34,8 +34,8 @@ public static class StorageKeyPath
     }
 
     /// <summary>
-    /// Variant of <see cref="TryResolve"/> that rejects rooted absolute paths,
-    /// confining the result under <paramref name="basedir"/>.
+    /// Variant of <see cref="TryResolve"/> that takes the key's separators as given;
+    /// it too rejects rooted absolute paths, confining the result under <paramref name="basedir"/>.
     /// </summary>
     public static bool TryResolveRelative(string basedir, string key, [NotNullWhen(true)] out string? path)
     {
