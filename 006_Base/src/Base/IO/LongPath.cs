@@ -50,7 +50,7 @@ namespace Base.IO
 			i = fn.LastIndexOf('/');
 			if (i >= 0)
 				return fn.Substring(0, i);
-			return fn;
+			return string.Empty;
 		}
 
 		public static string GetFileNameWithoutExtension(string fn)
