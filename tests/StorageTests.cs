@@ -64,6 +64,11 @@ public class StorageTests
             Assert.False(ks.Contains(B("new")));
             Assert.Equal(["kept", "new"], tx.LoadPrefixedByUnordered([]).Select(x => S(x.Key)).OrderBy(x => x));
 
+            // a preloaded value is handed over holding the one reference its release frees
+            tx.Preload();
+            Assert.True(tx.TryGetValue(B("kept"), out ByteBuffer kept));
+            Assert.Equal(1, typeof(ByteBuffer).GetField("_refs", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(kept));
+
             tx.Commit();
         }
         using (var db = new Database(dir))

@@ -76,7 +76,7 @@ public unsafe class Transaction : IDisposable
             if (_pending_deletes.Contains(kvp.Key) || _pending_writes.ContainsKey(kvp.Key) || _preloaded.ContainsKey(kvp.Key)) {
                 kvp.Value.Release(); // not used (pending or already loaded), release
             } else {
-                _preloaded[kvp.Key] = kvp.Value.Retain();
+                _preloaded[kvp.Key] = kvp.Value;
                 _total += kvp.Key.Length + kvp.Value.Length;
                 count++;
             }
