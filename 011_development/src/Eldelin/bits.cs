@@ -221,9 +221,8 @@ namespace Eldelin
                         {
                             if (!d.ContainsKey(str) && _commandline_keys.Contains(str) == false)
                             {
-                                // this bit is not being updated right now, remove it
+                                // this bit is not being updated right now, unset it; callers keep their Bit
                                 _bits[str].Unset();
-                                _ = _bits.Remove(str);
                             }
                         }
 
