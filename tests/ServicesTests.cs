@@ -9,6 +9,8 @@ namespace Tests;
 [Collection("process state")]
 public class ServicesTests
 {
+    static ServicesTests() => Eldelin.EldelinRegistry.DefaultRoot = Path.Combine(Path.GetTempPath(), "zallero-registry-" + Guid.NewGuid().ToString("N"));
+
     sealed class Listener : IDisposable
     {
         readonly HttpListener _l = new();
@@ -88,6 +90,37 @@ public class ServicesTests
         EasyHttp.UrlRewriters.Remove(unreachable);
         Assert.False(failed.Task.Result.IsSuccess);
         Assert.Equal("tok", ws.UserToken);
+    }
+
+    [Fact]
+    public void BitsLeftOutAndFetchedAgainReachTheBitTheirCallerHolds()
+    {
+        using var l = new Listener();
+        var answer = "{\"test.refetched\":1}";
+        l.Answer = _ => (200, answer, null);
+        var bit = Eldelin.Bits.Get("test.refetched");
+        Eldelin.Bits.Update().Wait();
+        Assert.Equal(1, bit.GetInt(0));
+        answer = "{}";
+        Eldelin.Bits.Update().Wait();
+        Assert.Equal(0, bit.GetInt(0));
+        answer = "{\"test.refetched\":2}";
+        Eldelin.Bits.Update().Wait();
+        Assert.Equal(2, bit.GetInt(0));
+    }
+
+    [Fact]
+    public void PushBacksOffWhileItsConnectorRefuses()
+    {
+        using var l = new Listener();
+        l.Answer = path => (200, path.Contains("config.") ? "{\"zalsabex.broker.push.immediate_reconnect\":true}" : "{\"address\":\"ws://127.0.0.1:1/\",\"reconnectDelayMs\":1000}", null);
+        Eldelin.Bits.Update().Wait();
+        ZalsabexPush.InitInstanceInternal("test", "backoff", "{}");
+        ZalsabexPush.Instance.Start();
+        Thread.Sleep(3000);
+        ((ZalsabexPushVer2)ZalsabexPush.Instance).Stop();
+        // five quick tries, then a second or more between them
+        Assert.InRange(l.Requests.Count(x => x.path.StartsWith("/push-manager")), 5, 10);
     }
 
     [Fact]

@@ -176,11 +176,11 @@ namespace Zalsabex
 
 				using (ClientWebSocket ws = _websocket) {
 					_inprogress = false;
-					_retries = 1;
 
 					Log.WriteTrace ("[push2] connecting to push2 connector at {0}", ws_url);
 
 					await ws.ConnectAsync (ws_url, _ctok_source.Token);
+					_retries = 1;
 
 					if (ws.State == WebSocketState.Open) {
 						await ws.SendAsync (new ArraySegment<byte> (Encoding.UTF8.GetBytes (subscribe)),
